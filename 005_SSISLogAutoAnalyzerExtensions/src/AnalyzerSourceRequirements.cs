@@ -1,0 +1,12 @@
+namespace SSISLogAutoAnalyzerExtensions
+{
+    /// <summary>
+    /// States whether an analyzer needs the log, the package, or both.
+    /// </summary>
+    public enum AnalyzerSourceRequirements
+    {
+        Log,
+        Package,
+        Both
+    }
+}
