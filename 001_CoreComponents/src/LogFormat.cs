@@ -21,7 +21,7 @@ namespace CoreComponents
   /// </summary>
   public enum LogSourceType
   {
-    Task, Connection
+    Task, ConnectionManager
   }
 
   public class LogFormat

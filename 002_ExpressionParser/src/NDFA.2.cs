@@ -37,8 +37,6 @@ namespace ExpressionParser
     public enum OperatorLengths { Unary, Binary }
     public enum OperatorTypes { Operation, Comparison, Logical }
 
-    public delegate void ErrorHandler(NDFAErrorArgs args);
-    public delegate void StateComparer<T>();
 
     /// <summary>
     /// Receives the operator plus its popped operands, in pop order, so the right operand comes

@@ -85,7 +85,7 @@ namespace ExpressionParser
                             case TokenizerStates.Operator:
                                 // GetOperatorLength throws for any text not listed, so combined
                                 // runs like "+-" or "*(" fail here.
-                                tokenType = (GetOperatorLength(token) == OperatorLengths.Binary) ? TokenTypes.Operator : TokenTypes.UnaryOperator;
+                                tokenType = (GetOperatorLength(token) == OperatorLengths.Binary) ? TokenTypes.BinaryOperator : TokenTypes.UnaryOperator;
                                 break;
 
                             // In either of the cases of String Literal, replace the special cases or remove extraneous double quotes

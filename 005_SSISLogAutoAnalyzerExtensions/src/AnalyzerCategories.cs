@@ -7,6 +7,7 @@ namespace SSISLogAutoAnalyzerExtensions
     {
         Performance,
         Memory,
-        Failure
+        Failure,
+        Errors
     }
 }

@@ -5,8 +5,8 @@ namespace SSISLogAutoAnalyzerExtensions
     /// </summary>
     public enum AnalyzerSourceRequirements
     {
-        Log,
-        Package,
-        Both
+        LogOnly,
+        PackageOnly,
+        LogAndPackage
     }
 }

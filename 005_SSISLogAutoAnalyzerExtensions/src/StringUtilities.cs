@@ -5,7 +5,7 @@ namespace SSISLogAutoAnalyzerExtensions
 
     public static class StringUtilities
     {
-        public static bool IsStringLike(string exactString, string wildcardString)
+        public static bool IsStringLike(this string exactString, string wildcardString)
         {
             bool result = false;
             // Other regex metacharacters pass through unescaped, so a "." in the pattern matches
@@ -21,7 +21,7 @@ namespace SSISLogAutoAnalyzerExtensions
             return result;
         }
 
-        public static bool ContainsStringLike(string exactString, string wildcardString)
+        public static bool ContainsStringLike(this string exactString, string wildcardString)
         {
             bool result = false;
             // No anchors here, so the pattern may match anywhere, and "Load" matches

@@ -118,7 +118,7 @@ namespace SSISLogAutoAnalyzers
         {
             get
             {
-                return AnalyzerSourceRequirements.LogFile;
+                return AnalyzerSourceRequirements.LogOnly;
             }
         }
     }

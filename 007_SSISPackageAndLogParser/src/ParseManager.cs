@@ -148,9 +148,9 @@ namespace SSISPackageAndLogParser
                 foreach (PrecedenceConstraint pc in package.PrecedenceConstraints)
                 {
                     PrecedenceConstraintWrapper pcw = new PrecedenceConstraintWrapper();
-                    pcw.EvalType = pc.EvalOp;
+                    pcw.EvalType = (PrecedenceConstraintEvalType)pc.EvalOp;
                     pcw.Expression = pc.Expression;
-                    pcw.Value = pc.Value;
+                    pcw.Value = (CoreComponents.DTSExecResult)pc.Value;
                     pcw.PrecedenceConstraint = pc;
                     collections.PrecedenceConstraints.Add(pcw);
                 }
@@ -195,9 +195,9 @@ namespace SSISPackageAndLogParser
                     PrecedenceConstraintWrapper pcw = new PrecedenceConstraintWrapper();
                     pcw.PrecedenceConstraint = pc;
                     pcw.Layer = 1;
-                    pcw.EvalType = pc.EvalOp;
+                    pcw.EvalType = (PrecedenceConstraintEvalType)pc.EvalOp;
                     pcw.Expression = pc.Expression;
-                    pcw.Value = pc.Value;
+                    pcw.Value = (CoreComponents.DTSExecResult)pc.Value;
                     taskWrapper.ContainedPCIDs.Add(pcw.ID);
                     collections.PrecedenceConstraints.Add(pcw);
                 }

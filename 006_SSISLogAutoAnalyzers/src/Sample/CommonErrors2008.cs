@@ -56,7 +56,7 @@ namespace SSISLogAutoAnalyzers.Sample
         {
             get
             {
-                return AnalyzerSourceRequirements.LogFile;
+                return AnalyzerSourceRequirements.LogOnly;
             }
         }
 
