@@ -10,6 +10,7 @@ using SSISLogAutoAnalyzerExtensions;
 using SSISPackageAndLogParser;
 using UIControls;
 using Xunit;
+using static Tests.WinFormsHelper;
 
 namespace Tests
 {
@@ -36,11 +37,6 @@ namespace Tests
 
     public class AnalysisManagerTests
     {
-        public static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
         public static readonly string PluginFolder = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Auto Analysis Assemblies");
 
         /// <summary>

@@ -185,7 +185,7 @@ namespace SSISDesignerComponents
         /// </summary>
         static BasicTask()
         {
-            SelectionPen = new Pen(new HatchBrush(HatchStyle.Percent50, Color.Black, Color.Transparent), 300);
+            SelectionPen = new Pen(new SolidBrush(Color.FromArgb(128, Color.Black)), 300);
 
             // **** Expand **************************************
             string resource = "SSISDesignerComponents.Images.Expand.ico";
@@ -466,7 +466,7 @@ namespace SSISDesignerComponents
             Point[] pa = { HitLocation, HitLocationCorner };
             // The hit region is kept in device coordinates so that IsHit can test raw mouse points
             // against it whatever scaling the Graphics applies.
-            g.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.Device, System.Drawing.Drawing2D.CoordinateSpace.World, pa);
+            g.Transform.TransformPoints(pa);
             HitRegion = new Rectangle(pa[0].X, pa[0].Y, pa[1].X - pa[0].X, pa[1].Y - pa[0].Y);
 
             if (IsSelected)

@@ -47,7 +47,7 @@ namespace SSISDesignerComponents{
             Point p1 = new Point(rectangle.Location.X, rectangle.Location.Y);
             Point p2 = new Point(rectangle.Location.X + rectangle.Size.Width, rectangle.Location.Y + +rectangle.Size.Height);
             Point[] newPoints = { p1, p2 };
-            g.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.Device, System.Drawing.Drawing2D.CoordinateSpace.World, newPoints);
+            g.Transform.TransformPoints(newPoints);
             HitRegion = new Rectangle(newPoints[0].X, newPoints[0].Y, newPoints[1].X - newPoints[0].X, newPoints[1].Y - newPoints[0].Y);
         }
 

@@ -151,7 +151,7 @@ namespace SSISDesignerComponents
                     this.pnlCanvas.Invalidate(true);
                     // DoEvents lets each intermediate frame paint during the loop. Because it also
                     // runs other queued input, other handlers can run before this method returns.
-                    Application.DoEvents();
+                    System.Windows.Forms.Application.DoEvents();
                     Thread.Sleep(4);
                 }
                 while (scrolled);

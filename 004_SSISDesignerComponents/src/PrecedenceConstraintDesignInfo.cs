@@ -187,9 +187,9 @@ namespace SSISDesignerComponents {
                 HitRegion = new GraphicsPath();
                 // All three shapes are converted to device space, so IsHit can test raw mouse
                 // coordinates.
-                g.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.Device, System.Drawing.Drawing2D.CoordinateSpace.World, t1);
-                g.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.Device, System.Drawing.Drawing2D.CoordinateSpace.World, t2);
-                g.TransformPoints(System.Drawing.Drawing2D.CoordinateSpace.Device, System.Drawing.Drawing2D.CoordinateSpace.World, pts);
+                g.Transform.TransformPoints(t1);
+                g.Transform.TransformPoints(t2);
+                g.Transform.TransformPoints(pts);
                 
                 HitRegion.AddLines(t1);
                 HitRegion.AddEllipse(t2[0].X, t2[0].Y, t2[1].X - t2[0].X, t2[1].Y - t2[0].Y);

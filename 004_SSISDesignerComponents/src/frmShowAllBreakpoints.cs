@@ -114,7 +114,7 @@ namespace SSISDesignerComponents
 			}
 		}
 		// Since breakpoint set marks are for Task and execution path level only, we would need to unmark them appropriately
-		foreach (BasicTask task in tasksToUpdate)
+		foreach (IDebugableComponent task in tasksToUpdate)
 		{
 			// Runs after every removal, so a task stays flagged only while some breakpoint still
 			// refers to it. A task listed twice is simply recomputed twice.
