@@ -1,22 +1,32 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using AutoAnalysisManager;
 using CoreComponents;
 using SSISDesignerComponents;
 using SSISPackageAndLogParser;
+using UIControls;
 using Utilities;
 
 namespace PackageLogViewer
 {
     /// <summary>
     /// Opens a package with its log (or a log alone) and shows them: the package's control flow
-    /// with the log replay.
+    /// with the log replay, the log in a filterable grid, the time spent in each task, and the
+    /// auto analysis.
     /// </summary>
     public class MainWindow : Form
     {
         private ParseManager _parseManager = new ParseManager();
         private PackageAndLogCollections _collections;
         private DesignSurface _designSurface;
+        private FilteredGridViewConfiguration _gridConfiguration;
+        private DataTable _logTable;
+        private frmRowDetails _rowDetails;
 
         private Panel pnlOpen;
         private Label lblPackage;
@@ -44,6 +54,19 @@ namespace PackageLogViewer
         private DataGridView gvProperties;
         private LogDebugger logDebugger;
         private OpenFileDialog openPackageDialog;
+        private TabPage tabLog;
+        private Panel pnlFilters;
+        private GroupBox gbColumnFilters;
+        private FlowLayoutPanel flpColumnFilters;
+        private GroupBox gbRowFilters;
+        private TableLayoutPanel tlpRowFilters;
+        private Button btnApplyFilters;
+        private XDataGridView gvLog;
+        private ToolTip toolTip;
+        private TabPage tabChart;
+        private PieChart pieChart;
+        private TabPage tabAnalysis;
+        private AnalysisManager analysisManager;
 
         public MainWindow()
         {
@@ -51,7 +74,8 @@ namespace PackageLogViewer
             cmbLogFormat.DataSource = _parseManager.GetParserList();
             cmbDateFormat.SelectedIndex = 0;
             _parseManager.Progress += new ProgressEventHandler(ParseManager_Progress);
-            tabMain.TabPages.Remove(tabPackage);
+            _gridConfiguration = FilteredGridViewConfiguration.FromXMLFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LogGridConfiguration.xml"));
+            BuildColumns(_gridConfiguration.ColumnFilters.Select(x => new ColumnBuildInfo(GridViewCellType.TextBox, "col" + x.DataPropertyName, x.ColumnHeaderText, x.DataPropertyName, x.ColumnWidth, x.IsEnabled)));
         }
 
         private void ParseManager_Progress(string message1, string message2)
@@ -100,21 +124,24 @@ namespace PackageLogViewer
         private void ShowCollections(PackageAndLogCollections collections)
         {
             _collections = collections;
+            ClickableControl.ClearSelection();
             if (_designSurface != null)
             {
-                ClickableControl.ClearSelection();
                 scSurface.Panel1.Controls.Remove(_designSurface);
                 _designSurface.Dispose();
                 _designSurface = null;
             }
-            tabMain.TabPages.Remove(tabPackage);
+            ShowLog(collections.LogRecords);
+            ShowDurations(collections);
+            analysisManager.Collections = collections;
+            analysisManager.AnalyzeLogOnly = collections.Package == null;
+            scPackage.Visible = collections.Package != null;
+            tabMain.SelectedTab = collections.Package != null ? tabPackage : tabLog;
             if (collections.Package == null)
                 return;
 
             _designSurface = CreateDesignSurface(collections);
             _designSurface.DtsPropertyContainerSelected += new DtsPropertyContainerSelectedEventHandler(designSurface_DtsPropertyContainerSelected);
-            tabMain.TabPages.Insert(0, tabPackage);
-            tabMain.SelectedTab = tabPackage;
             scSurface.Panel1.Controls.Add(_designSurface);
         }
 
@@ -161,6 +188,128 @@ namespace PackageLogViewer
             gvProperties.DataSource = e.Properties;
         }
 
+        private void BuildColumns(IEnumerable<ColumnBuildInfo> columns)
+        {
+            gvLog.AutoGenerateColumns = false;
+            foreach (ColumnBuildInfo column in columns)
+            {
+                gvLog.Columns.Add(new DataGridViewTextBoxColumn { Name = column.Name, HeaderText = column.HeaderText, DataPropertyName = column.DataPropertyName, Width = column.Width, Visible = column.Visible });
+            }
+        }
+
+        /// <summary>
+        /// Fills the grid with one row per record, a column per configured field, and builds the
+        /// filter controls on that data.
+        /// </summary>
+        private void ShowLog(List<LogFormat> records)
+        {
+            List<PropertyInfo> fields = _gridConfiguration.ColumnFilters.Select(x => typeof(LogFormat).GetProperty(x.DataPropertyName)).ToList();
+            _logTable = new DataTable("Log");
+            foreach (PropertyInfo field in fields)
+                _logTable.Columns.Add(field.Name, field.PropertyType);
+            foreach (LogFormat record in records)
+                _logTable.Rows.Add(fields.Select(x => x.GetValue(record, null)).ToArray());
+            _gridConfiguration.Build("gvLog", flpColumnFilters, tlpRowFilters, _logTable, toolTip);
+            // Mono does not grow an AutoSize panel with its children, so a multi-select list's panel
+            // follows the list as it drops down and closes.
+            foreach (CheckedComboBox list in _gridConfiguration.RowFilters.Select(x => x.Value1).OfType<CheckedComboBox>())
+                list.Resize += (sender, e) => { list.Parent.AutoSize = false; list.Parent.Height = list.Bottom; };
+            ApplyFilters();
+        }
+
+        /// <summary>
+        /// Shows the columns whose filter is ticked, and the rows that pass every ticked row filter.
+        /// </summary>
+        private void ApplyFilters()
+        {
+            foreach (ColumnFilter filter in _gridConfiguration.ColumnFilters)
+                gvLog.Columns["col" + filter.DataPropertyName].Visible = filter.IsEnabled;
+            List<RowFilter> rowFilters = _gridConfiguration.RowFilters.Where(x => x.IsEnabled).ToList();
+            DataTable shown = _logTable.Clone();
+            foreach (DataRow row in _logTable.Rows)
+            {
+                if (rowFilters.All(x => Passes(x, row[x.DataPropertyName])))
+                    shown.ImportRow(row);
+            }
+            gvLog.DataSource = shown;
+        }
+
+        /// <summary>
+        /// Text: contains Value1, in any case. List: one of the items checked in Value1. Numbers and
+        /// dates: from Value1 to Value2, either of which may be unset.
+        /// </summary>
+        private static bool Passes(RowFilter filter, object value)
+        {
+            switch (filter.ControlType)
+            {
+                case FilterControlType.Text:
+                    return Convert.ToString(value).IndexOf(Convert.ToString(filter.Value1), StringComparison.OrdinalIgnoreCase) >= 0;
+                case FilterControlType.MultiSelectList:
+                    return ((CheckedComboBox)filter.Value1).CheckedItems.Contains(Convert.ToString(value));
+                default:
+                    return (filter.Value1 == null || Compare(value, filter.Value1) >= 0) && (filter.Value2 == null || Compare(value, filter.Value2) <= 0);
+            }
+        }
+
+        private static int Compare(object value, object bound)
+        {
+            return value is DateTime ? ((DateTime)value).CompareTo(bound) : Convert.ToDecimal(value).CompareTo(Convert.ToDecimal(bound));
+        }
+
+        private void btnApplyFilters_Click(object sender, EventArgs e)
+        {
+            ApplyFilters();
+        }
+
+        private DataRow LogRowAt(int rowIndex)
+        {
+            return ((DataRowView)gvLog.Rows[rowIndex].DataBoundItem).Row;
+        }
+
+        private void gvLog_CellDoubleClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex < 0)
+                return;
+            if (_rowDetails == null || _rowDetails.IsDisposed)
+            {
+                _rowDetails = new frmRowDetails();
+                _rowDetails.RecordChange += new RecordChangeEventHandler(rowDetails_RecordChange);
+            }
+            _rowDetails.ShowRecord(e.RowIndex, LogRowAt(e.RowIndex));
+            _rowDetails.Show(this);
+        }
+
+        private void rowDetails_RecordChange(RecordChangeEventArgs e)
+        {
+            if (e.RecordNo < 0 || e.RecordNo >= gvLog.Rows.Count)
+                return;
+            e.Form.ShowRecord(e.RecordNo, LogRowAt(e.RecordNo));
+            gvLog.ClearSelection();
+            gvLog.Rows[e.RecordNo].Selected = true;
+            gvLog.FirstDisplayedScrollingRowIndex = e.RecordNo;
+        }
+
+        /// <summary>
+        /// One slice per task with the seconds of its records' DurationTaskEvent; without a package,
+        /// one per source in the log. Sources with no time get no slice.
+        /// </summary>
+        private void ShowDurations(PackageAndLogCollections collections)
+        {
+            var sources = collections.Package != null
+                ? collections.Tasks.Select(x => new { ID = x.TaskID, Name = x.TaskName })
+                : collections.LogRecords.Select(x => new { ID = x.SourceId, Name = x.Source }).Distinct();
+            pieChart.DataSource = sources
+                .Select(x => new DataPoint(x.ID, collections.LogRecords.Where(r => r.SourceId == x.ID).Sum(r => r.DurationTaskEvent), x.Name))
+                .Where(x => x.Value > 0).ToList();
+            pieChart.Invalidate();
+        }
+
+        private void pieChart_PieSliceClicked(string key)
+        {
+            if (_designSurface != null && _designSurface.SelectTask(key, true))
+                tabMain.SelectedTab = tabPackage;
+        }
+
         private void InitializeComponent()
         {
             this.pnlOpen = new Panel();
@@ -189,6 +338,19 @@ namespace PackageLogViewer
             this.gvProperties = new DataGridView();
             this.logDebugger = new LogDebugger();
             this.openPackageDialog = new OpenFileDialog();
+            this.tabLog = new TabPage();
+            this.pnlFilters = new Panel();
+            this.gbColumnFilters = new GroupBox();
+            this.flpColumnFilters = new FlowLayoutPanel();
+            this.gbRowFilters = new GroupBox();
+            this.tlpRowFilters = new TableLayoutPanel();
+            this.btnApplyFilters = new Button();
+            this.gvLog = new XDataGridView();
+            this.toolTip = new ToolTip();
+            this.tabChart = new TabPage();
+            this.pieChart = new PieChart();
+            this.tabAnalysis = new TabPage();
+            this.analysisManager = new AnalysisManager();
             this.pnlOpen.SuspendLayout();
             this.statusStrip.SuspendLayout();
             this.tabMain.SuspendLayout();
@@ -289,6 +451,9 @@ namespace PackageLogViewer
             // tabMain
             // 
             this.tabMain.Controls.Add(this.tabPackage);
+            this.tabMain.Controls.Add(this.tabLog);
+            this.tabMain.Controls.Add(this.tabChart);
+            this.tabMain.Controls.Add(this.tabAnalysis);
             this.tabMain.Dock = DockStyle.Fill;
             this.tabMain.Name = "tabMain";
             // 
@@ -301,6 +466,7 @@ namespace PackageLogViewer
             // scPackage: the surface and the selected item's properties above the log debugger
             // 
             this.scPackage.Dock = DockStyle.Fill;
+            this.scPackage.Visible = false;
             this.scPackage.Name = "scPackage";
             this.scPackage.Orientation = Orientation.Horizontal;
             this.scPackage.Panel1.Controls.Add(this.scSurface);
@@ -344,6 +510,66 @@ namespace PackageLogViewer
             // openPackageDialog
             // 
             this.openPackageDialog.Filter = "Packages|*.dtsx|All files|*.*";
+            // 
+            // tabLog: the filters beside the log grid
+            // 
+            this.tabLog.Controls.Add(this.gvLog);
+            this.tabLog.Controls.Add(this.pnlFilters);
+            this.tabLog.Name = "tabLog";
+            this.tabLog.Text = "Log";
+            this.pnlFilters.Controls.Add(this.gbRowFilters);
+            this.pnlFilters.Controls.Add(this.btnApplyFilters);
+            this.pnlFilters.Controls.Add(this.gbColumnFilters);
+            this.pnlFilters.Dock = DockStyle.Left;
+            this.pnlFilters.Name = "pnlFilters";
+            this.pnlFilters.Size = new System.Drawing.Size(340, 620);
+            this.gbColumnFilters.Controls.Add(this.flpColumnFilters);
+            this.gbColumnFilters.Dock = DockStyle.Top;
+            this.gbColumnFilters.Name = "gbColumnFilters";
+            this.gbColumnFilters.Size = new System.Drawing.Size(340, 190);
+            this.gbColumnFilters.Text = "Columns";
+            this.flpColumnFilters.AutoScroll = true;
+            this.flpColumnFilters.Dock = DockStyle.Fill;
+            this.flpColumnFilters.Name = "flpColumnFilters";
+            this.gbRowFilters.Controls.Add(this.tlpRowFilters);
+            this.gbRowFilters.Dock = DockStyle.Fill;
+            this.gbRowFilters.Name = "gbRowFilters";
+            this.gbRowFilters.Text = "Rows";
+            this.tlpRowFilters.AutoSize = true;
+            this.tlpRowFilters.ColumnCount = 1;
+            this.tlpRowFilters.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+            this.tlpRowFilters.Dock = DockStyle.Top;
+            this.tlpRowFilters.Name = "tlpRowFilters";
+            this.btnApplyFilters.Dock = DockStyle.Bottom;
+            this.btnApplyFilters.Name = "btnApplyFilters";
+            this.btnApplyFilters.Size = new System.Drawing.Size(340, 25);
+            this.btnApplyFilters.Text = "Apply filters";
+            this.btnApplyFilters.Click += new EventHandler(this.btnApplyFilters_Click);
+            this.gvLog.AllowUserToAddRows = false;
+            this.gvLog.AllowUserToDeleteRows = false;
+            this.gvLog.Dock = DockStyle.Fill;
+            this.gvLog.Name = "gvLog";
+            this.gvLog.ReadOnly = true;
+            this.gvLog.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.gvLog.CellDoubleClick += new DataGridViewCellEventHandler(this.gvLog_CellDoubleClick);
+            // 
+            // tabChart
+            // 
+            this.tabChart.Controls.Add(this.pieChart);
+            this.tabChart.Name = "tabChart";
+            this.tabChart.Text = "Duration chart";
+            this.pieChart.Dock = DockStyle.Fill;
+            this.pieChart.Name = "pieChart";
+            this.pieChart.Title = "Seconds spent in each task";
+            this.pieChart.PieSliceClicked += new PieSliceClickedEventHandler(this.pieChart_PieSliceClicked);
+            // 
+            // tabAnalysis
+            // 
+            this.tabAnalysis.Controls.Add(this.analysisManager);
+            this.tabAnalysis.Name = "tabAnalysis";
+            this.tabAnalysis.Text = "Auto analysis";
+            this.analysisManager.Dock = DockStyle.Fill;
+            this.analysisManager.Name = "analysisManager";
             // 
             // MainWindow
             // 

@@ -43,19 +43,15 @@ namespace Tests
         /// The manager looks beside Application.StartupPath, which under the test runner is the
         /// runner's own folder; the tests point it at their output's plug-in folder instead.
         /// </summary>
-        public static AnalysisManager CreateManager()
+        public static void UseTestPlugins()
         {
-            var manager = new AnalysisManager();
             typeof(AnalysisManager).GetField("AssembliesFolder", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, PluginFolder);
-            return manager;
         }
 
         private static AnalysisManager Show(Form form, PackageAndLogCollections collections, bool logOnly)
         {
-            var manager = CreateManager();
-            manager.Dock = DockStyle.Fill;
-            manager.Collections = collections;
-            manager.AnalyzeLogOnly = logOnly;
+            var manager = new AnalysisManager { Dock = DockStyle.Fill, Collections = collections, AnalyzeLogOnly = logOnly };
+            UseTestPlugins();
             form.Controls.Add(manager);
             form.Show();
             Application.DoEvents();
@@ -90,16 +86,23 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Loads the analyzers, selects them all and starts the analysis; returns the results.
+        /// </summary>
+        public static string Analyze(AnalysisManager manager)
+        {
+            manager.LoadAnalyzers();
+            foreach (DataGridViewRow row in Find<DataGridView>(manager, "gvAnalyzers").Rows)
+                row.Cells[0].Value = true;
+            Find<Button>(manager, "btnStartAnalysis").PerformClick();
+            return Find<WebBrowser>(manager, "wbResults").DocumentText;
+        }
+
         private static string Analyze(PackageAndLogCollections collections, bool logOnly)
         {
             using (var form = new Form())
             {
-                var manager = Show(form, collections, logOnly);
-                manager.LoadAnalyzers();
-                foreach (DataGridViewRow row in Find<DataGridView>(manager, "gvAnalyzers").Rows)
-                    row.Cells[0].Value = true;
-                Find<Button>(manager, "btnStartAnalysis").PerformClick();
-                return Find<WebBrowser>(manager, "wbResults").DocumentText;
+                return Analyze(Show(form, collections, logOnly));
             }
         }
 

@@ -4,8 +4,10 @@ using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using AutoAnalysisManager;
 using PackageLogViewer;
 using SSISDesignerComponents;
+using UIControls;
 using Xunit;
 using static Tests.WinFormsHelper;
 
@@ -239,7 +241,82 @@ namespace Tests
             Load(logOnly: true);
 
             Assert.Empty(_window.Controls.Find("designSurface", true));
-            Assert.DoesNotContain("Package", Find<TabControl>(_window, "tabMain").TabPages.Cast<TabPage>().Select(x => x.Text));
+            Assert.False(Find<SplitContainer>(_window, "scPackage").Visible);
+            Assert.Equal(42, Find<XDataGridView>(_window, "gvLog").Rows.Count);
+            Assert.Equal("LoadSales", Find<PieChart>(_window, "pieChart").DataSource.OrderByDescending(x => x.Value).First().DisplayLabel);
+        }
+
+        [Fact]
+        public void LogGridFiltersRowsAndColumns()
+        {
+            Load();
+            Find<TabControl>(_window, "tabMain").SelectedTab = Find<TabPage>(_window, "tabLog");
+            var grid = Find<XDataGridView>(_window, "gvLog");
+            Assert.Equal(42, grid.Rows.Count);
+
+            Find<CheckBox>(_window, "gvLog__rf_cb_Event").Checked = true;
+            var events = Find<CheckedComboBox>(_window, "gvLog__rf_clb_Event");
+            events.SetItemChecked(events.Items.IndexOf("OnError"), true);
+            Find<CheckBox>(_window, "gvLog__rf_cb_Source").Checked = true;
+            Find<TextBox>(_window, "gvLog__rf_tb_Source").Text = "customers";
+            Find<CheckBox>(_window, "gvLog__cf_cb_Message").Checked = false;
+            Find<Button>(_window, "btnApplyFilters").PerformClick();
+
+            Assert.Equal(3, grid.Rows.Count);
+            Assert.All(grid.Rows.Cast<DataGridViewRow>(), x => Assert.Equal("OnError", x.Cells["colEvent"].Value));
+            Assert.False(grid.Columns["colMessage"].Visible);
+
+            Find<CheckBox>(_window, "gvLog__rf_cb_Event").Checked = false;
+            Find<CheckBox>(_window, "gvLog__rf_cb_Source").Checked = false;
+            Find<CheckBox>(_window, "gvLog__rf_cb_DurationLogRecord").Checked = true;
+            Find<NumericUpDown>(_window, "gvLog__rf_nuf_DurationLogRecord").Value = 3;
+            Find<Button>(_window, "btnApplyFilters").PerformClick();
+
+            Assert.Equal(5, grid.Rows.Count);
+            Assert.All(grid.Rows.Cast<DataGridViewRow>(), x => Assert.True((int)x.Cells["colDurationLogRecord"].Value >= 3));
+        }
+
+        [Fact]
+        public void RecordDetailsMoveToTheNextRecord()
+        {
+            Load();
+            var grid = Find<XDataGridView>(_window, "gvLog");
+            Raise(grid, "OnCellDoubleClick", new DataGridViewCellEventArgs(1, 0));
+            var details = Application.OpenForms.OfType<frmRowDetails>().Single();
+            Assert.Equal(0, details.RecordNo);
+
+            Find<Button>(details, "btnNext").PerformClick();
+            Assert.Equal(1, details.RecordNo);
+            Assert.Equal("OnPreValidate", Find<DataGridView>(details, "gvFields").Rows.Cast<DataGridViewRow>().Single(x => (string)x.Cells[0].Value == "Event").Cells[1].Value);
+            Assert.True(grid.Rows[1].Selected);
+        }
+
+        [Fact]
+        public void PieChartHasASlicePerTaskThatSelectsIt()
+        {
+            Load();
+            var chart = Find<PieChart>(_window, "pieChart");
+            Assert.Equal(new[] { "Truncate Staging 8", "Load Customers 9", "Prepare Files 11", "Check Folder 3", "Copy Files 6", "Foreach File 4" },
+                chart.DataSource.Select(x => x.DisplayLabel + " " + x.Value));
+            Assert.Equal(TestData.LoadCustomers, chart.DataSource[1].Key);
+
+            var sliceClicked = (PieSliceClickedEventHandler)typeof(PieChart).GetField("PieSliceClicked", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(chart);
+            sliceClicked(TestData.CopyFiles);
+            Assert.True(Task(TestData.CopyFiles).IsSelected);
+            Assert.Equal("tabPackage", Find<TabControl>(_window, "tabMain").SelectedTab.Name);
+        }
+
+        [Fact]
+        public void AnalysisRunsBothAnalyzersOnTheLoadedLog()
+        {
+            Load();
+            AnalysisManagerTests.UseTestPlugins();
+            Find<TabControl>(_window, "tabMain").SelectedTab = Find<TabPage>(_window, "tabAnalysis");
+
+            string results = AnalysisManagerTests.Analyze(Find<AnalysisManager>(_window, "analysisManager"));
+            Assert.Contains("Results for analyzer 'CommonErrors2005'", results);
+            Assert.Contains("Results for analyzer 'CommonErrors2008'", results);
+            Assert.Contains("7 tasks", results);
         }
     }
 }

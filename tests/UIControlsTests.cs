@@ -11,7 +11,7 @@ namespace Tests
     {
         public static string GridConfiguration
         {
-            get { return TestData.File("LogGridConfiguration.xml"); }
+            get { return System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "LogGridConfiguration.xml"); }
         }
 
         [Fact]

@@ -22,8 +22,15 @@ namespace Tests
 
         public static void Mouse(Control control, string onMouseEvent, Point point, MouseButtons button = MouseButtons.Left)
         {
-            typeof(Control).GetMethod(onMouseEvent, BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(control, new object[] { new MouseEventArgs(button, 1, point.X, point.Y, 0) });
+            Raise(control, onMouseEvent, new MouseEventArgs(button, 1, point.X, point.Y, 0));
+        }
+
+        /// <summary>
+        /// Calls the control's protected On... method, as the user's input would.
+        /// </summary>
+        public static void Raise(Control control, string onEvent, EventArgs args)
+        {
+            control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args });
         }
 
         /// <summary>
