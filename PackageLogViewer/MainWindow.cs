@@ -25,7 +25,7 @@ namespace PackageLogViewer
         private PackageAndLogCollections _collections;
         private DesignSurface _designSurface;
         private FilteredGridViewConfiguration _gridConfiguration;
-        private DataTable _logTable;
+        private DataTable _logTable = new DataTable();
         private frmRowDetails _rowDetails;
 
         private Panel pnlOpen;
