@@ -22,7 +22,6 @@ namespace PackageLogViewer
     public class MainWindow : Form
     {
         private ParseManager _parseManager = new ParseManager();
-        private PackageAndLogCollections _collections;
         private DesignSurface _designSurface;
         private FilteredGridViewConfiguration _gridConfiguration;
         private DataTable _logTable = new DataTable();
@@ -123,7 +122,6 @@ namespace PackageLogViewer
 
         private void ShowCollections(PackageAndLogCollections collections)
         {
-            _collections = collections;
             ClickableControl.ClearSelection();
             if (_designSurface != null)
             {
@@ -298,8 +296,9 @@ namespace PackageLogViewer
             var sources = collections.Package != null
                 ? collections.Tasks.Select(x => new { ID = x.TaskID, Name = x.TaskName })
                 : collections.LogRecords.Select(x => new { ID = x.SourceId, Name = x.Source }).Distinct();
+            Dictionary<string, int> seconds = collections.LogRecords.GroupBy(x => x.SourceId).ToDictionary(x => x.Key, x => x.Sum(r => r.DurationTaskEvent));
             pieChart.DataSource = sources
-                .Select(x => new DataPoint(x.ID, collections.LogRecords.Where(r => r.SourceId == x.ID).Sum(r => r.DurationTaskEvent), x.Name))
+                .Select(x => new DataPoint(x.ID, seconds.ContainsKey(x.ID) ? seconds[x.ID] : 0, x.Name))
                 .Where(x => x.Value > 0).ToList();
             pieChart.Invalidate();
         }
