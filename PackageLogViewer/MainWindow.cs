@@ -196,15 +196,15 @@ namespace PackageLogViewer
         }
 
         /// <summary>
-        /// Fills the grid with one row per record, a column per configured field, and builds the
-        /// filter controls on that data.
+        /// Fills the grid with one row per record, a column per configured field (an enum field by
+        /// its names), and builds the filter controls on that data.
         /// </summary>
         private void ShowLog(List<LogFormat> records)
         {
             List<PropertyInfo> fields = _gridConfiguration.ColumnFilters.Select(x => typeof(LogFormat).GetProperty(x.DataPropertyName)).ToList();
             _logTable = new DataTable("Log");
             foreach (PropertyInfo field in fields)
-                _logTable.Columns.Add(field.Name, field.PropertyType);
+                _logTable.Columns.Add(field.Name, field.PropertyType.IsEnum ? typeof(string) : field.PropertyType);
             foreach (LogFormat record in records)
                 _logTable.Rows.Add(fields.Select(x => x.GetValue(record, null)).ToArray());
             _gridConfiguration.Build("gvLog", flpColumnFilters, tlpRowFilters, _logTable, toolTip);

@@ -190,6 +190,7 @@ namespace Tests
             Find<TextBox>(_debugger, "txtExpression").Text = "CurrentEvent = Failed";
             Find<Button>(_debugger, "btnAddExpressionBreakpoint").PerformClick();
             Assert.Equal("Error: Unknown variable 'Failed'", Find<Label>(_debugger, "lblExpressionMessage").Text);
+            Assert.False(Find<Label>(_debugger, "lblExpression").Bounds.IntersectsWith(Find<Label>(_debugger, "lblExpressionMessage").Bounds));
             Find<TextBox>(_debugger, "txtExpression").Text = "CurrentEvent = \"OnError\" && CurrentEventDuration > 1";
             Find<Button>(_debugger, "btnAddExpressionBreakpoint").PerformClick();
             Assert.Equal(3, info.BreakPoints.Count);
@@ -205,6 +206,26 @@ namespace Tests
             Assert.Same(loadCustomers, info.CurrentTask);
             Run();
             Assert.Equal(41, info.CurrentRecordNo);
+        }
+
+        [Fact]
+        public void CtrlSpaceListsTheVariablesAndReturnInsertsOne()
+        {
+            Load();
+            var expression = Find<TextBox>(_debugger, "txtExpression");
+            var variables = Find<IntellisenseBox>(_debugger, "ibVariables");
+            expression.Text = "CurrentEvent = ";
+            expression.Focus();
+            expression.SelectionStart = expression.Text.Length;
+
+            Raise(expression, "OnKeyDown", new KeyEventArgs(Keys.Control | Keys.Space));
+            Application.DoEvents();
+            Assert.True(variables.Visible);
+
+            variables.SelectedIndex = variables.FindStringExact("PreviousEvent");
+            Raise(variables, "OnKeyDown", new KeyEventArgs(Keys.Return));
+            Assert.Equal("CurrentEvent = PreviousEvent", expression.Text);
+            Assert.False(variables.Visible);
         }
 
         [Fact]
@@ -287,7 +308,11 @@ namespace Tests
 
             Find<Button>(details, "btnNext").PerformClick();
             Assert.Equal(1, details.RecordNo);
-            Assert.Equal("OnPreValidate", Find<DataGridView>(details, "gvFields").Rows.Cast<DataGridViewRow>().Single(x => (string)x.Cells[0].Value == "Event").Cells[1].Value);
+            Func<string, object> field = name => Find<DataGridView>(details, "gvFields").Rows.Cast<DataGridViewRow>().Single(x => (string)x.Cells[0].Value == name).Cells[1].Value;
+            Assert.Equal("OnPreValidate", field("Event"));
+            Assert.Equal("Task", field("SourceType"));
+            Assert.Equal("Success", field("DataCodeLabel"));
+            Assert.Equal("Success", grid.Rows[1].Cells["colDataCodeLabel"].Value);
             Assert.True(grid.Rows[1].Selected);
         }
 

@@ -384,7 +384,7 @@ namespace SSISDesignerComponents
             this.pnlExpression.Controls.Add(this.lblExpressionMessage);
             this.pnlExpression.Dock = DockStyle.Bottom;
             this.pnlExpression.Name = "pnlExpression";
-            this.pnlExpression.Size = new System.Drawing.Size(760, 48);
+            this.pnlExpression.Size = new System.Drawing.Size(760, 64);
             // 
             // lblExpression
             // 
@@ -420,9 +420,9 @@ namespace SSISDesignerComponents
             // 
             this.lblExpressionMessage.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.lblExpressionMessage.ForeColor = System.Drawing.Color.DarkRed;
-            this.lblExpressionMessage.Location = new System.Drawing.Point(300, 6);
+            this.lblExpressionMessage.Location = new System.Drawing.Point(3, 46);
             this.lblExpressionMessage.Name = "lblExpressionMessage";
-            this.lblExpressionMessage.Size = new System.Drawing.Size(457, 15);
+            this.lblExpressionMessage.Size = new System.Drawing.Size(754, 15);
             // 
             // ibVariables
             // 

@@ -272,7 +272,7 @@ namespace UIControls
         void _associatedTextBox_Leave(object sender, EventArgs e)
         {
             // Stays open when focus moved into the list itself, such as when Ctrl+Space opens it.
-            if (!this.Focused)
+            if (!this.Focused && this.GetContainerControl().ActiveControl != this)
             {
                 // Lets make sure we set the Visible attribute to false when we lose focus
                 this.Visible = false;
