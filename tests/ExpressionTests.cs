@@ -50,6 +50,10 @@ namespace Tests
         [InlineData("CurrentEvent =^ \"ONERROR\" && CurrentTaskName !=^ \"LOAD\"")]
         [InlineData("true != false && (false || true) = true")]
         [InlineData("CurrentRecordNo * 2 = 14 && PreviousTaskName = \"\"")]
+        [InlineData("!(CurrentRecordNo = 8) && !false")]
+        [InlineData("(CurrentRecordNo > 5) = (1 < 2) && CurrentRecordNo > 5 = true")]
+        [InlineData("CurrentTaskName != \"Load.Customers\" && CurrentEvent =\t\"OnError\"")]
+        [InlineData("currentevent = \"OnError\"")]
         public void EachOperatorKind(string expression)
         {
             var variables = new Dictionary<string, object> {

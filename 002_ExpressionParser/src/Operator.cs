@@ -44,9 +44,7 @@ namespace ExpressionParser
             // AreSameOperators compares them by text alone.
             LeftParanthesis = new Operator("(", -1, DataTypes.Boolean, OperatorTypes.Logical, OperatorLengths.Unary, true, DummyEvaluator);
             RightParanthesis = new Operator(")", -1, DataTypes.Boolean, OperatorTypes.Logical, OperatorLengths.Unary, true, DummyEvaluator);
-            // Unary "!" is wired to NumericEvaluator, which reads args[1] and has no "!" case, so
-            // evaluating it throws rather than negating.
-            Operators.Add(new Operator("!", 0, DataTypes.Boolean, OperatorTypes.Logical, OperatorLengths.Unary, true, NumericEvaluator));
+            Operators.Add(new Operator("!", 0, DataTypes.Boolean, OperatorTypes.Logical, OperatorLengths.Unary, true, BooleanEvaluator));
             // Lower numbers bind tighter: "^" at 1, multiplicative at 2, additive at 3,
             // comparisons at 4, then "&&" at 5 and "||" at 6.
             Operators.Add(new Operator("^", 1, DataTypes.Numeric, OperatorTypes.Operation, OperatorLengths.Binary, true, NumericEvaluator));
@@ -180,13 +178,13 @@ namespace ExpressionParser
 
         /// <summary>
         /// Convert.ToBoolean accepts bools and the strings "true" and "false" in any case; other
-        /// text throws FormatException.
+        /// text throws FormatException. The unary "!" has its one operand in args[0].
         /// </summary>
         public static object BooleanEvaluator(Operator op, object[] args)
         {
             object result = null;
 
-            bool op2 = Convert.ToBoolean(args[1]);
+            bool op2 = Convert.ToBoolean(args[args.Length - 1]);
             bool op1 = Convert.ToBoolean(args[0]);
 
             switch (op.Text)
@@ -204,6 +202,9 @@ namespace ExpressionParser
                     break;
                 case "||":
                     result = op2? true : op1;
+                    break;
+                case "!":
+                    result = !op1;
                     break;
                 default:
                     throw new Exception("Invalid boolean operator '" + op.Text + "'");

@@ -127,8 +127,9 @@ namespace ExpressionParser
 
                     case TokenTypes.BinaryOperator:
                         // Logical operators are always Boolean; any other operator takes the type
-                        // of the last operand already emitted, so "a + b" on strings picks the
-                        // string "+".
+                        // of its left operand's value, so "a + b" on strings picks the string "+"
+                        // and "(1 < 2) = true" the Boolean "=". All types of one operator text
+                        // share its precedence, so the type is settled after the pops below.
                         if (Operator.IsLogicalOperator(token.TokenText))
                             oper = Operator.GetOperator(token.TokenText, DataTypes.Boolean, OperatorLengths.Binary);
                         else
@@ -167,8 +168,17 @@ namespace ExpressionParser
                             }
                         }
 
+                        if (!Operator.IsLogicalOperator(token.TokenText))
+                            oper = Operator.GetOperator(token.TokenText, GetTopOfListType(_symbols), OperatorLengths.Binary);
+
+                        AssertNotNull(oper, "Unable to parse operator " + token.TokenText);
+
                         _operatorstack.Push(oper);
 
+                        break;
+
+                    case TokenTypes.UnaryOperator:
+                        _operatorstack.Push(Operator.GetOperator(token.TokenText, DataTypes.Boolean, OperatorLengths.Unary));
                         break;
 
                     case TokenTypes.OpeningBracket:
@@ -301,14 +311,31 @@ namespace ExpressionParser
         }
 
         /// <summary>
-        /// Scans backwards, skipping operators, for the last operand's type. It throws when a
-        /// binary operator comes before any operand.
+        /// The type of the last value the postfix list leaves, as Validate works it out: an
+        /// operator's result replaces its operands. It throws when a binary operator comes before
+        /// any operand.
         /// </summary>
         private DataTypes GetTopOfListType(List<Symbol> _symbols)
         {
-            for (int i = _symbols.Count - 1; i >= 0; i--)
-                if (_symbols[i] is ValueSymbol)
-                    return (_symbols[i] as ValueSymbol).DataType;
+            Stack<DataTypes> stack = new Stack<DataTypes>();
+
+            foreach (var sym in _symbols)
+            {
+                if (sym.SymbolType == SymbolTypes.Value)
+                    stack.Push(sym.DataType);
+                else
+                {
+                    var op = (sym as OperatorSymbol).GetOperator();
+
+                    for (int i = op.Length == OperatorLengths.Binary ? 2 : 1; i > 0 && stack.Count > 0; i--)
+                        stack.Pop();
+
+                    stack.Push(Operator.IsLogicalOperator(op.Text) || Operator.IsRelationalOperator(op.Text) ? DataTypes.Boolean : op.DataType);
+                }
+            }
+
+            if (stack.Count > 0)
+                return stack.Peek();
 
             throw new Exception("GetTopOfListType: Unable to find.");
         }

@@ -46,9 +46,9 @@ namespace ExpressionParser
                         // If it is not a string literal, trim away the white spaces
                         if (stateTable.PreviousState != TokenizerStates.StringLiteral && stateTable.PreviousState != TokenizerStates.StringLiteralES)
                         {
-                            // Spaces are dropped from every non-string token, which is why
+                            // Whitespace is dropped from every non-string token, which is why
                             // whitespace runs merge into the following token without changing it.
-                            token = token.Replace(" ", "");
+                            token = token.Trim();
                         }
 
                         // Copy the closing character of a token that ends the expression part
@@ -103,7 +103,7 @@ namespace ExpressionParser
                                 break;
 
                             // Whitespace emits no token; the character is carried forward so the
-                            // next state sees a non-empty token, and the leading spaces are
+                            // next state sees a non-empty token, and the leading whitespace is
                             // stripped later.
                             case TokenizerStates.WhiteSpace:
                                 // Appending is for the case that a white space comes after an operator maintaining the length of the operator
@@ -250,9 +250,9 @@ namespace ExpressionParser
 
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.StringLiteral, "\""), TokenizerStates.End);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.StringLiteral, @"\\"), TokenizerStates.StringLiteralES);
-            // Any character except a double quote or '.' stays in the string; backslash is caught
-            // by the escape entry added before this one.
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.StringLiteral, "[^\".]"), TokenizerStates.StringLiteral);
+            // Any character except a double quote stays in the string; backslash is caught by the
+            // escape entry added before this one.
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.StringLiteral, "[^\"]"), TokenizerStates.StringLiteral);
 
             // Only backslash, double quote and single quote may follow a backslash; anything else
             // puts the machine in the error state.

@@ -46,7 +46,7 @@ namespace ExpressionParser
         public Evaluator(List<Symbol> parsedSymbols, Dictionary<string,object> variables)
         {
             this.ParsedSymbols = parsedSymbols;
-            this.Variables = variables;
+            this.Variables = new Dictionary<string, object>(variables, StringComparer.OrdinalIgnoreCase);
         }
 
         public List<Symbol> ParsedSymbols { get; private set; }
@@ -56,8 +56,8 @@ namespace ExpressionParser
         {
             object value = null;
             
-            // A missing variable evaluates to null rather than throwing, and the dictionary key
-            // must match the name exactly as written in the rule.
+            // A missing variable evaluates to null rather than throwing; names match in any case,
+            // as the tokenizer accepts them.
             if( Variables.ContainsKey(variableName))
                 value = Variables[variableName];
 
