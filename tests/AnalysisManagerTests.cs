@@ -15,6 +15,38 @@ using static Tests.WinFormsHelper;
 namespace Tests
 {
     /// <summary>
+    /// A plug-in may hold interfaces, which have no base type, ahead of its analyzers.
+    /// </summary>
+    public interface IAnalyzerSettings
+    {
+    }
+
+    /// <summary>
+    /// An analyzer that cannot be created.
+    /// </summary>
+    public class UncreatableAnalyzer : AnalyzerBase
+    {
+        public UncreatableAnalyzer()
+        {
+            throw new System.InvalidOperationException("No settings");
+        }
+
+        public override bool Analyze(out StringBuilder writer)
+        {
+            writer = null;
+            return false;
+        }
+
+        public static AnalyzerCategories Category { get { return AnalyzerCategories.Performance; } }
+        public static AnalyzerSourceRequirements AnalyzerSourceRequirement { get { return AnalyzerSourceRequirements.LogAndPackage; } }
+        public static string DisplayName { get { return "Uncreatable"; } }
+        public static string Description { get { return "Throws when created"; } }
+        public static string Version { get { return "1.0"; } }
+        public static string Author { get { return "Tests"; } }
+        public static string AuthorEmail { get { return "tests@example.invalid"; } }
+    }
+
+    /// <summary>
     /// An analyzer that needs the package too. The build puts this assembly into the test output's
     /// 'Auto Analysis Assemblies' folder beside the plug-in.
     /// </summary>
@@ -76,13 +108,13 @@ namespace Tests
 
                 manager.AnalyzeLogOnly = false;
                 manager.LoadAnalyzers();
-                Assert.Equal(new[] { "CommonErrors2005, Errors", "CommonErrors2008, Errors", "TaskCount, Performance" }, Listed(manager));
+                Assert.Equal(new[] { "CommonErrors2005, Errors", "CommonErrors2008, Errors", "TaskCount, Performance", "Uncreatable, Performance" }, Listed(manager));
 
                 var categories = Find<CheckedComboBox>(manager, "cmbAnalysisCategories");
                 categories.SetItemChecked(0, false);
                 categories.SetItemChecked(categories.Items.IndexOf("Performance"), true);
                 manager.LoadAnalyzers();
-                Assert.Equal(new[] { "TaskCount, Performance" }, Listed(manager));
+                Assert.Equal(new[] { "TaskCount, Performance", "Uncreatable, Performance" }, Listed(manager));
             }
         }
 
@@ -117,6 +149,7 @@ namespace Tests
             Assert.Contains("Results for analyzer 'CommonErrors2008'", results);
             Assert.Contains("SSIS Error Code 0xC0209303", results);
             Assert.Contains("7 tasks", results);
+            Assert.Contains("Error in running analyzer 'Uncreatable'", results);
         }
 
         [Fact]

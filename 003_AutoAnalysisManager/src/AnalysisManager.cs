@@ -190,9 +190,8 @@ namespace AutoAnalysisManager
                 Directory.CreateDirectory(AssembliesFolder);
                 return;
             }
-            // Subfolders are searched as well. Assembly.LoadFrom keeps each file loaded for the
-            // life of the process, so reloading the list does not release or refresh assemblies
-            // that were already loaded.
+            // Subfolders are searched as well. Each file is loaded from its bytes, so it is not
+            // held open and can still be replaced or deleted.
             string[] allassemblies = System.IO.Directory.GetFiles(AssembliesFolder, "*.dll", SearchOption.AllDirectories);
             {
                 List<AnalyzerSourceRow> Analyzers = new List<AnalyzerSourceRow >();
@@ -202,14 +201,14 @@ namespace AutoAnalysisManager
                     // its remaining types, so no error reaches the user.
                     try
                     {
-                        Assembly assembly = Assembly.LoadFrom(file);
+                        Assembly assembly = Assembly.Load(File.ReadAllBytes(file));
                         Type[] alltypes = assembly.GetTypes();
                         foreach (Type type in alltypes)
                         {
                             // Only types whose direct base type is AnalyzerBase are picked up,
                             // compared by assembly-qualified name. A class that derives from an
-                            // AnalyzerBase subclass is skipped.
-                            if (type.BaseType.AssemblyQualifiedName == typeof(AnalyzerBase).AssemblyQualifiedName)
+                            // AnalyzerBase subclass is skipped, and so is an interface.
+                            if (type.BaseType != null && type.BaseType.AssemblyQualifiedName == typeof(AnalyzerBase).AssemblyQualifiedName)
                             {
                                 // Each analyzer must expose public static Category,
                                 // AnalyzerSourceRequirement, DisplayName, Description, Version,
@@ -294,17 +293,17 @@ namespace AutoAnalysisManager
             StringBuilder newContentToBeAdded = new StringBuilder();
             foreach (AnalyzerSourceRow row in selectedAnalyzers)
             {
-                // The analyzer is created outside the try, so an exception thrown by its
-                // constructor is not turned into an error panel.
-                AnalyzerBase analyzer = Activator.CreateInstance(row.Type) as AnalyzerBase;
-                analyzer.Collections = this._collections;
                 StringBuilder content = new StringBuilder();
                 try
                 {
+                    // Created inside the try, so an exception thrown by its constructor becomes
+                    // an error panel too.
+                    AnalyzerBase analyzer = Activator.CreateInstance(row.Type) as AnalyzerBase;
+                    analyzer.Collections = this._collections;
                     bool MatchesFound = analyzer.Analyze(out content);
-                    // With the "matching results only" box checked, an analyzer that writes only
-                    // whitespace gets no panel at all, whatever MatchesFound is.
-                    if (this.chkShowMatchingResults.Checked && content.ToString().Trim() == "")
+                    // With the "matching results only" box checked, an analyzer that found no
+                    // match gets no panel at all, whatever it wrote.
+                    if (this.chkShowMatchingResults.Checked && !MatchesFound)
                     {
                         continue;
                     }

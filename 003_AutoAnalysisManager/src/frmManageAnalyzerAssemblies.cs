@@ -85,10 +85,9 @@ namespace AutoAnalysisManager
             {
                 try
                 {
-                    // LoadFrom keeps the file loaded for the life of the process, so listed
-                    // assemblies stay locked and a later delete or overwrite of the same path can
-                    // fail.
-                    Assembly DLL = Assembly.LoadFrom(file);
+                    // Loaded from its bytes, so the listed file is not held open and can be
+                    // deleted or overwritten.
+                    Assembly DLL = Assembly.Load(File.ReadAllBytes(file));
                     // GetTypes throws when any dependency cannot be resolved; the catch below then
                     // silently drops the whole file from the list.
                     var types = DLL.GetTypes();
@@ -115,10 +114,14 @@ namespace AutoAnalysisManager
                 }
             }
             // Setting the index raises SelectedIndexChanged, which fills the grid for the first
-            // assembly. With an empty list nothing is selected and the grid keeps its previous
-            // rows.
+            // assembly. With an empty list nothing is selected and the grid is emptied.
             if (lstAssemblies.Items.Count > 0)
                 lstAssemblies.SelectedIndex = 0;
+            else
+            {
+                gvAnalyzers.DataSource = null;
+                lblNoOfanalyzers.Text = "";
+            }
         }
 
         private void frmManageAnalyzerAssemblies_Load(object sender, EventArgs e)
@@ -137,8 +140,8 @@ namespace AutoAnalysisManager
 
         private void ShowAnalyzersInAssembly(string filePath)
         {
-            // Cleared first so a failed load below leaves the label empty rather than showing the
-            // count of the previously selected assembly.
+            // Cleared first so the label never shows the count of the previously selected
+            // assembly.
             lblNoOfanalyzers.Text = "";
 
             // Only the folder is checked, not filePath itself; a vanished file is caught by the
@@ -153,7 +156,7 @@ namespace AutoAnalysisManager
             List<AnalyzerSourceRow> analyzers = new List<AnalyzerSourceRow>();
             try
             {
-                Assembly DLL = Assembly.LoadFrom(filePath);
+                Assembly DLL = Assembly.Load(File.ReadAllBytes(filePath));
                 var types = DLL.GetTypes();
                 foreach (var type in types)
                 {
@@ -161,8 +164,8 @@ namespace AutoAnalysisManager
                     {
                         // Each analyzer must expose these as public static properties. A missing
                         // one makes GetProperty return null and a null value makes ToString throw;
-                        // either way the catch abandons the whole assembly and the grid is left
-                        // unchanged.
+                        // either way the catch abandons the whole assembly, empties the grid and
+                        // shows the error.
                         AnalyzerCategories category = (AnalyzerCategories)type.GetProperty("Category", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetValue(null,null);
                         AnalyzerSourceRequirements sourceReq = (AnalyzerSourceRequirements)type.GetProperty("AnalyzerSourceRequirement", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static).GetValue(null, null);
                         AnalyzerSourceRow row = new AnalyzerSourceRow();
@@ -187,9 +190,10 @@ namespace AutoAnalysisManager
                 gvAnalyzers.DataSource = analyzers;
                 lblNoOfanalyzers.Text = "Found " + analyzers.Count.ToString() + " analyzer" + (analyzers.Count == 1 ? "" : "s") + " in this assembly.";
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                /*let it be*/
+                gvAnalyzers.DataSource = null;
+                lblNoOfanalyzers.Text = "Error loading the analyzers: " + ex.Message;
             }
         }
 
@@ -225,9 +229,7 @@ namespace AutoAnalysisManager
                 {
                     try
                     {
-                        // Overwrites an existing file of the same name. Copying onto an assembly
-                        // already loaded by this process is likely to fail because the file is
-                        // locked.
+                        // Overwrites an existing file of the same name.
                         File.Copy(fileName, AssembliesFolder + "\\" + Path.GetFileName(fileName), true);
                     }
                     catch (Exception ex)
