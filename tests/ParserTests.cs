@@ -77,6 +77,25 @@ namespace Tests
         }
 
         [Fact]
+        public void PackageWithoutDesignerLayout()
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllText(path, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(TestData.File("LoadSales.dtsx")), "<DTS:PackageVariable>.*?</DTS:PackageVariable>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
+            try
+            {
+                var c = new ParseManager().Parse(path, TestData.File("LoadSales.log.txt"), TextLogParser.Name, null, "DMY", false);
+
+                Assert.Equal(7, c.Tasks.Count);
+                Assert.All(c.Tasks, x => Assert.Null(x.LayoutInfo));
+                Assert.Equal(42, c.LogRecords.Count);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void PackageWithXmlLog()
         {
             var c = TestData.Parse(XMLLogParser.Name, "LoadSales.log.xml");

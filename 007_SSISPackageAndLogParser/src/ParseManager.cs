@@ -235,6 +235,10 @@ namespace SSISPackageAndLogParser
             // the designer XML beginning with "<Package".
             string xpath = "/DTS:Executable/DTS:PackageVariable/DTS:Property [@DTS:Name='Namespace' and text()='dts-designer-1.0']/../DTS:Property [@DTS:Name='PackageVariableValue' and starts-with(text(), '<Package')]";
             XmlNode node = doc.SelectSingleNode(xpath, nsmgr);
+            // A package without that variable, such as one saved in a newer format, has no layout
+            // here; its tasks and constraints are left without one.
+            if (node == null)
+                return;
             XmlDocument xmlDTA = new XmlDocument();
             xmlDTA.XmlResolver = null;
             xmlDTA.LoadXml(node.InnerText);

@@ -202,6 +202,7 @@ namespace SSISPackageAndLogParser
                     {
                         // lineCounter counts the physical lines read after the header, so the
                         // reported number refers to the last line read for the failing record.
+                        sr.Close();
                         throw new Exception(string.Format("Error around line no {0}: {1}", lineCounter, ex.Message), ex);
                     }
                 }
