@@ -521,7 +521,7 @@ namespace PackageLogViewer
             this.pnlFilters.Controls.Add(this.gbColumnFilters);
             this.pnlFilters.Dock = DockStyle.Left;
             this.pnlFilters.Name = "pnlFilters";
-            this.pnlFilters.Size = new System.Drawing.Size(340, 620);
+            this.pnlFilters.Size = new System.Drawing.Size(470, 620);
             this.gbColumnFilters.Controls.Add(this.flpColumnFilters);
             this.gbColumnFilters.Dock = DockStyle.Top;
             this.gbColumnFilters.Name = "gbColumnFilters";

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using UIControls;
 using Xunit;
+using static Tests.WinFormsHelper;
 
 namespace Tests
 {
@@ -54,6 +57,44 @@ namespace Tests
 
             ((NumericUpDown)rows.Controls[3].Controls["grid__rf_nut_DurationLogRecord"]).Value = 3;
             Assert.Equal(3m, config.RowFilters[3].Value2);
+
+            // Built again, for the next log, with a bound beyond the pickers' first range.
+            ((NumericUpDown)rows.Controls[3].Controls["grid__rf_nut_DurationLogRecord"]).Value = 150;
+            config.Build("grid", columns, rows, table, new ToolTip());
+            Assert.Equal(150m, ((NumericUpDown)rows.Controls[3].Controls["grid__rf_nut_DurationLogRecord"]).Value);
+
+            using (var form = new Form())
+            {
+                form.Controls.Add(rows);
+                form.Show();
+                Assert.Contains("2026", rows.Controls[2].Controls["grid__rf_dtf_StartTime"].Text);
+            }
+        }
+
+        [Fact]
+        public void DoubleClickReportsTheSliceUnderTheCursor()
+        {
+            using (var form = new Form { ClientSize = new Size(900, 900) })
+            {
+                var chart = new PieChart { Size = new Size(400, 400), ShowTitle = false };
+                form.Controls.Add(chart);
+                form.Show();
+                chart.Size = new Size(800, 800);
+                chart.DataSource = new List<DataPoint> { new DataPoint("A", 1, "A"), new DataPoint("B", 3, "B") };
+                chart.Refresh();
+                var clicked = new List<string>();
+                chart.PieSliceClicked += key => clicked.Add(key);
+
+                // Twice the size it was loaded at: centre (400, 440), radius 280; A is the quarter
+                // from 0 to 90 degrees, clockwise from the right.
+                Cursor.Position = chart.PointToScreen(new Point(400 + 99, 440 + 99));
+                Raise(chart, "OnDoubleClick", EventArgs.Empty);
+                Assert.Equal(new[] { "A" }, clicked);
+
+                chart.Clear();
+                Raise(chart, "OnDoubleClick", EventArgs.Empty);
+                Assert.Equal(new[] { "A" }, clicked);
+            }
         }
 
         [Fact]

@@ -146,7 +146,7 @@ namespace UIControls
       lstItems.Visible = true;
       txtValue.Top = 0;
       lstItems.Top = txtValue.Bottom + 1;
-      this.Height = DropDownHeight;
+      this.Height = lstItems.Bottom;
     }
 
     /// <summary>

@@ -103,7 +103,8 @@ namespace UIControls
             ToolTip tooltipCtl)
         {
             // Both panels are cleared and rebuilt, so calling Build again replaces the controls
-            // from before.
+            // from before, which are disposed.
+            foreach (Control c in panelCols.Controls.Cast<Control>().ToList()) c.Dispose();
             panelCols.Controls.Clear();
             foreach (ColumnFilter cf in ColumnFilters)
             {
@@ -111,6 +112,7 @@ namespace UIControls
                 panelCols.Controls.Add(cb);
             }
 
+            foreach (Control c in panelRows.Controls.Cast<Control>().ToList()) c.Dispose();
             panelRows.Controls.Clear();
             // Row filters get the rows that are in the table now, so later rows do not change date
             // ranges or list items.

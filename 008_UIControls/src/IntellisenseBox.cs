@@ -35,6 +35,8 @@ namespace UIControls
             {
                 components.Dispose();
             }
+            if (disposing)
+                _textBrush.Dispose();
             base.Dispose(disposing);
         }
 

@@ -75,6 +75,9 @@ namespace UIControls
           set 
           {   
               _dataSource = value;
+              // The old slices' hit regions go with them, and the chart is painted again.
+              _hitRegions = null;
+              this.Invalidate();
           }
       }
 
@@ -102,15 +105,20 @@ namespace UIControls
       #region Methods
       protected override void OnPaint(PaintEventArgs e)
       {
-          // Nothing is drawn for null or empty data.
+          base.OnPaint(e);
+          // Nothing is drawn for null or empty data, or for values that add up to zero.
           if (_dataSource == null || _dataSource.Count == 0)
               return;
 
           // Hit regions are rebuilt on every paint, so a double-click matches the last painted
           // layout. Dictionary.Add throws if two data points share a Key.
+          if (_hitRegions != null)
+              foreach (Region region in _hitRegions.Values) region.Dispose();
           _hitRegions = new Dictionary<string, System.Drawing.Region>();
 
           double total = _dataSource.Sum(x => x.Value);
+          if (total == 0)
+              return;
 
           Graphics g = e.Graphics;
           g.SmoothingMode = SmoothingMode.AntiAlias;
@@ -146,10 +154,15 @@ namespace UIControls
               float sweepAngle = (float)s.Value * unit;
               g.DrawPie(_piePen, rec, startAngle, sweepAngle);
               g.FillPie(gradient, rec, startAngle, sweepAngle);
+              gradient.Dispose();
 
               GraphicsPath path = new GraphicsPath(); //this is to create a new pie region for checking mouse double clicks
               path.AddPie(rec, startAngle, sweepAngle);
+              // Scaled like the drawing, so that the region is in client coordinates, which the
+              // double-click tests.
+              path.Transform(g.Transform);
               _hitRegions.Add(s.Key, new Region(path));
+              path.Dispose();
 
               // The label sits at the slice's middle angle, with a leader line from the rim out to
               // 1.1 times the radius. The percentage is rounded to two decimals, e.g. 30 of 120
@@ -229,11 +242,13 @@ namespace UIControls
 
           g.FillRectangle(grad, rec);
           g.DrawRectangle(_piePen, rec);
+          grad.Dispose();
           
 
           StringFormat format = new StringFormat();
           format.Alignment = StringAlignment.Center;
           g.DrawString(str, _labelFont, _labelTextBrush, new Rectangle(rec.X, rec.Y + margin, rec.Width, rec.Height), format);
+          format.Dispose();
       }
 
       private void DrawTitle(Graphics g, int x, int y)
@@ -260,7 +275,11 @@ namespace UIControls
           Graphics gr = Graphics.FromImage(image);
 
           gr.FillRectangle(gb, new Rectangle(0, 0, this.Width, this.Height));
+          gr.Dispose();
+          gb.Dispose();
 
+          if (this.BackgroundImage != null)
+              this.BackgroundImage.Dispose();
           this.BackgroundImage = image;
           this.BackgroundImageLayout = ImageLayout.Stretch;
       }

@@ -91,14 +91,14 @@ namespace UIControls
                 {
                     NumericUpDown nuFrom = new NumericUpDown();
                     nuFrom.Name = baseName + "__rf_nuf_" + DataPropertyName.Replace(" ", "");
-                    // Value is set before Minimum and Maximum are widened, so it must fit the
-                    // default 0 to 100 range; a null Value1 converts to 0.
-                    nuFrom.Value = Convert.ToDecimal(Value1);
                     nuFrom.Left = DataLeft;
                     nuFrom.Top = 0;
-                    // Widening to the full decimal range lets negative and large bounds be typed.
+                    // Widening to the full decimal range lets negative and large bounds be typed,
+                    // and must come before Value, which a stored bound such as 150 would exceed
+                    // in the default 0 to 100 range; a null Value1 converts to 0.
                     nuFrom.Minimum = Decimal.MinValue;
                     nuFrom.Maximum = Decimal.MaxValue;
+                    nuFrom.Value = Convert.ToDecimal(Value1);
                     nuFrom.Width = 100;
                     if (ControlType == FilterControlType.Decimal) nuFrom.DecimalPlaces = 2;
                     nuFrom.ValueChanged += delegate(Object sender, EventArgs e)
@@ -118,12 +118,12 @@ namespace UIControls
                     control.Controls.Add(lblTo1);
                     NumericUpDown nuTo = new NumericUpDown();
                     nuTo.Name = baseName + "__rf_nut_" + DataPropertyName.Replace(" ", "");
-                    // Same ordering rule as nuFrom: Value2 must fit 0 to 100 when assigned.
-                    nuTo.Value = Convert.ToDecimal(Value2);
                     nuTo.Minimum = Decimal.MinValue;
                     nuTo.Top = 0;
                     nuTo.Left = lblTo1.Right + 2;
                     nuTo.Maximum = Decimal.MaxValue;
+                    // Same ordering rule as nuFrom: Value2 is set once the range is widened.
+                    nuTo.Value = Convert.ToDecimal(Value2);
                     if (ControlType == FilterControlType.Decimal) nuTo.DecimalPlaces = 2;
                     nuTo.ValueChanged += delegate(Object sender, EventArgs e)
                     {
@@ -140,8 +140,9 @@ namespace UIControls
                     dtFrom.Name = baseName + "__rf_dtf_" + DataPropertyName.Replace(" ", "");
                     dtFrom.Top = 0;
                     dtFrom.Left = DataLeft;
-                    dtFrom.Format = DateTimePickerFormat.Time;
-                    dtFrom.Width = 100;
+                    dtFrom.Format = DateTimePickerFormat.Custom;
+                    dtFrom.CustomFormat = "yyyy-MM-dd HH:mm:ss";
+                    dtFrom.Width = 150;
                     // Any non-empty Criterions text turns on seeding the range with the smallest
                     // and largest dates in the data.
                     if (Criterions != null && Criterions.ToString() != "")
@@ -176,9 +177,10 @@ namespace UIControls
                     DateTimePicker dtTo = new DateTimePicker();
                     dtTo.Top = 0;
                     dtTo.Name = baseName + "__rf_dtt_" + DataPropertyName.Replace(" ", "");
-                    dtTo.Format = DateTimePickerFormat.Time;
+                    dtTo.Format = DateTimePickerFormat.Custom;
+                    dtTo.CustomFormat = "yyyy-MM-dd HH:mm:ss";
                     dtTo.Left = lblTo1.Right + 2;
-                    dtTo.Width = 100;
+                    dtTo.Width = 150;
                     // Value2 may be null or not a DateTime here, so the cast can throw and the
                     // picker keeps its default.
                     try

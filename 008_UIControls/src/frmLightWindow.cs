@@ -12,7 +12,7 @@ namespace UIControls
     public frmLightWindow()
     {
       InitializeComponent();
-      this.pnlHeader.Location = new System.Drawing.Point(0, 0);
+      this.pnlHeader.Location = new System.Drawing.Point(BorderWidth, BorderWidth);
       // Padding equal to the border width keeps docked children off the border.
       this.Padding = new Padding(BorderWidth);
     }
@@ -35,6 +35,7 @@ namespace UIControls
         rect.Height -= 1;
       }
       e.Graphics.DrawRectangle(borderPen, rect.X, rect.Y, rect.Width, rect.Height);
+      borderPen.Dispose();
     }
     #endregion
 
