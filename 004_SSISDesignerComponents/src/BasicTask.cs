@@ -54,7 +54,9 @@ namespace SSISDesignerComponents
         public BasicTask(DesignSurface host, TaskWrapper details, string iconResource, int layer): base(host)
         {
             // This brush is static, so the most recently built task sets the canvas colour used by
-            // all tasks.
+            // all tasks; the one it replaces is disposed.
+            if (_canvasBackGroundBrush != null)
+                _canvasBackGroundBrush.Dispose();
             _canvasBackGroundBrush = new SolidBrush(host.Canvas.BackColor);
 
             _runtimeInfo = new TaskRuntimeInfo();
@@ -364,7 +366,7 @@ namespace SSISDesignerComponents
                 Rectangle rectForPointsPointingToCenter = new Rectangle(captionRectangle.Location, new Size(expandedRectangle.Width, captionRectangle.Height));
                 // The caption band is as wide as the expanded box, so it covers the full top edge
                 // of the open container.
-                g.FillRectangle(new SolidBrush(Color.White), rectForPointsPointingToCenter);
+                g.FillRectangle(Brushes.White, rectForPointsPointingToCenter);
                 g.DrawRectangle(TaskSettings.PenBorder, rectForPointsPointingToCenter);
 
                 // Each strip is 2 * pointOffsetBp = 10 units across and centred on an edge of the

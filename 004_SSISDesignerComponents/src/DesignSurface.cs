@@ -168,7 +168,7 @@ namespace SSISDesignerComponents
             {
                 this.pnlCanvas.BackColor = FlashManager.FlashColor;
             }
-            else if (this.pnlCanvas.BackColor != this._originalCanvasBackColor)
+            else if (!this.IsFlashed && this.pnlCanvas.BackColor != this._originalCanvasBackColor)
             {
                 this.pnlCanvas.BackColor = this._originalCanvasBackColor;
             }
@@ -247,7 +247,8 @@ namespace SSISDesignerComponents
             // Width and height use the same factor, so the drawing keeps its aspect ratio.
             float heightNormalizationFactor = this.NormalizationFactor;
             Graphics graphics = e.Graphics;
-            graphics.FillRectangle(new SolidBrush(this.pnlCanvas.BackColor), new Rectangle(this.pnlCanvas.Location, this.pnlCanvas.Size));
+            using (SolidBrush backBrush = new SolidBrush(this.pnlCanvas.BackColor))
+                graphics.FillRectangle(backBrush, new Rectangle(this.pnlCanvas.Location, this.pnlCanvas.Size));
             // Tasks use fixed 200-unit margin scaled with the drawing, so the top-left of the
             // package bounds lands at 200*scale pixels rather than at the panel edge. Example:
             // scale 0.5 gives an origin of (100, 100).
@@ -699,6 +700,7 @@ namespace SSISDesignerComponents
                     this._contextMenuTask.IsBreakpointSet = this._debugger.LogDebugInfo.ISBreakpointSetForTheTask(this._contextMenuTask);
                     this.Canvas.Invalidate();
                 }
+                breakpoints.Dispose();
             }
         }
 
@@ -752,20 +754,22 @@ namespace SSISDesignerComponents
         /// </summary>
         public void ShowAllEventsForTheTask(IDebugableComponent task)
         {
-            new frmEventsViewer { 
+            using (frmEventsViewer viewer = new frmEventsViewer { 
                 HeaderText = "All events for the task '" + task.ObjName + "'",
                 DataSource = this._debugger.Records.Where<LogFormat>(x => x.SourceId == task.ID).ToList<LogFormat>()
-            }.ShowDialog();
+            })
+                viewer.ShowDialog();
         }
 
         private void showEventsExecutedTillNowForThisTaskToolStripMenuItem_Click(object sender, EventArgs e)
         {
             if (this._contextMenuTask != null)
             {
-                new frmEventsViewer { 
+                using (frmEventsViewer viewer = new frmEventsViewer { 
                     HeaderText = "Events executed till now for the task '" + this._contextMenuTask.ObjName + "'",
                     DataSource = this._contextMenuTask.RuntimeInfo.LogEntries
-                }.ShowDialog();
+                })
+                    viewer.ShowDialog();
             }
         }
 

@@ -184,6 +184,7 @@ namespace SSISDesignerComponents {
                 // The bounding box of the start dot, from top-left to bottom-right.
                 Point[] t2 = { new Point(newpoints[0].X - t / 2, newpoints[0].Y - t / 2), new Point(newpoints[0].X - t / 2 + t, newpoints[0].Y - t / 2 + t) };
                 newpoints.CopyTo(t1, 0);
+                HitRegion.Dispose();
                 HitRegion = new GraphicsPath();
                 // All three shapes are converted to device space, so IsHit can test raw mouse
                 // coordinates.
