@@ -300,7 +300,6 @@ namespace PackageLogViewer
             pieChart.DataSource = sources
                 .Select(x => new DataPoint(x.ID, seconds.ContainsKey(x.ID) ? seconds[x.ID] : 0, x.Name))
                 .Where(x => x.Value > 0).ToList();
-            pieChart.Invalidate();
         }
 
         private void pieChart_PieSliceClicked(string key)
