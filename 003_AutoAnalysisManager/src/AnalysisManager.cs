@@ -197,8 +197,8 @@ namespace AutoAnalysisManager
                 List<AnalyzerSourceRow> Analyzers = new List<AnalyzerSourceRow >();
                 foreach (string file in allassemblies)
                 {
-                    // A file that fails to load or reflect drops out silently, and so do all of
-                    // its remaining types, so no error reaches the user.
+                    // A file that fails to load drops out silently, since the folder may hold
+                    // other DLLs; an analyzer that cannot be read is reported on its own.
                     try
                     {
                         Assembly assembly = Assembly.Load(File.ReadAllBytes(file));
@@ -208,45 +208,52 @@ namespace AutoAnalysisManager
                             // Only types whose direct base type is AnalyzerBase are picked up,
                             // compared by assembly-qualified name. A class that derives from an
                             // AnalyzerBase subclass is skipped, and so is an interface.
-                            if (type.BaseType != null && type.BaseType.AssemblyQualifiedName == typeof(AnalyzerBase).AssemblyQualifiedName)
+                            try
                             {
-                                // Each analyzer must expose public static Category,
-                                // AnalyzerSourceRequirement, DisplayName, Description, Version,
-                                // Author and AuthorEmail properties. If any is missing or returns
-                                // null, the exception is caught below and every later type in that
-                                // assembly is skipped too.
-                                AnalyzerCategories typeCategory = (AnalyzerCategories)type.GetProperty("Category", BindingFlags.Static | BindingFlags.Public).GetValue(null, null);
-                                AnalyzerSourceRequirements typeRequirement = (AnalyzerSourceRequirements)type.GetProperty("AnalyzerSourceRequirement", BindingFlags.Static | BindingFlags.Public).GetValue(null, null);
-
-                                if (selectedCategories.Contains(typeCategory))
+                                if (type.BaseType != null && type.BaseType.AssemblyQualifiedName == typeof(AnalyzerBase).AssemblyQualifiedName)
                                 {
-                                    // An analyzer needing both log and package is listed only when
-                                    // both are loaded.
-                                    if (!(typeRequirement == AnalyzerSourceRequirements.LogAndPackage && _availableSources != AnalyzerSourceRequirements.LogAndPackage))
+                                    // Each analyzer must expose public static Category,
+                                    // AnalyzerSourceRequirement, DisplayName, Description, Version,
+                                    // Author and AuthorEmail properties. If any is missing or returns
+                                    // null, the error is shown and that analyzer is left out.
+                                    AnalyzerCategories typeCategory = (AnalyzerCategories)type.GetProperty("Category", BindingFlags.Static | BindingFlags.Public).GetValue(null, null);
+                                    AnalyzerSourceRequirements typeRequirement = (AnalyzerSourceRequirements)type.GetProperty("AnalyzerSourceRequirement", BindingFlags.Static | BindingFlags.Public).GetValue(null, null);
+
+                                    if (selectedCategories.Contains(typeCategory))
                                     {
-                                        // A log-only analyzer is listed when the log is available
-                                        // on its own or with the package.
-                                        if (!(typeRequirement == AnalyzerSourceRequirements.LogOnly && _availableSources != AnalyzerSourceRequirements.LogOnly && _availableSources != AnalyzerSourceRequirements.LogAndPackage))
+                                        // An analyzer needing both log and package is listed only when
+                                        // both are loaded.
+                                        if (!(typeRequirement == AnalyzerSourceRequirements.LogAndPackage && _availableSources != AnalyzerSourceRequirements.LogAndPackage))
                                         {
-                                            // A package-only analyzer is listed when the package
-                                            // is available on its own or with the log.
-                                            if (!(typeRequirement == AnalyzerSourceRequirements.PackageOnly && _availableSources != AnalyzerSourceRequirements.LogAndPackage && _availableSources != AnalyzerSourceRequirements.PackageOnly))
+                                            // A log-only analyzer is listed when the log is available
+                                            // on its own or with the package.
+                                            if (!(typeRequirement == AnalyzerSourceRequirements.LogOnly && _availableSources != AnalyzerSourceRequirements.LogOnly && _availableSources != AnalyzerSourceRequirements.LogAndPackage))
                                             {
-                                                AnalyzerSourceRow row = new AnalyzerSourceRow();
-                                                row.Category = typeCategory;
-                                                row.SourceRequirements = typeRequirement;
-                                                row.Selected = false;
-                                                row.DisplayName = type.GetProperty("DisplayName", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
-                                                row.Description = type.GetProperty("Description", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
-                                                row.Version = type.GetProperty("Version", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
-                                                row.Author = type.GetProperty("Author", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
-                                                row.AuthorEmail = type.GetProperty("AuthorEmail", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
-                                                row.Type = type;
-                                                Analyzers.Add(row);
+                                                // A package-only analyzer is listed when the package
+                                                // is available on its own or with the log.
+                                                if (!(typeRequirement == AnalyzerSourceRequirements.PackageOnly && _availableSources != AnalyzerSourceRequirements.LogAndPackage && _availableSources != AnalyzerSourceRequirements.PackageOnly))
+                                                {
+                                                    AnalyzerSourceRow row = new AnalyzerSourceRow();
+                                                    row.Category = typeCategory;
+                                                    row.SourceRequirements = typeRequirement;
+                                                    row.Selected = false;
+                                                    row.DisplayName = type.GetProperty("DisplayName", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
+                                                    row.Description = type.GetProperty("Description", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
+                                                    row.Version = type.GetProperty("Version", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
+                                                    row.Author = type.GetProperty("Author", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
+                                                    row.AuthorEmail = type.GetProperty("AuthorEmail", BindingFlags.Static | BindingFlags.Public).GetValue(null, null).ToString();
+                                                    row.Type = type;
+                                                    Analyzers.Add(row);
+                                                }
                                             }
                                         }
                                     }
                                 }
+                            }
+                            catch (Exception ex)
+                            {
+                                MessageBox.Show(string.Format("Analyzer '{0}' in '{1}' could not be read: {2}", type.FullName, file, ex.Message)
+                                  , "Error loading assemblies", MessageBoxButtons.OK, MessageBoxIcon.Error);
                             }
                         }
                     }
