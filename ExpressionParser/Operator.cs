@@ -264,9 +264,7 @@ namespace ExpressionParser
 
         internal object Evaluate(object[] args)
         {
-            object result = null;
-            result = OpEvaluator(this, args);
-            return result;
+            return OpEvaluator(this, args);
         }
     }
 }

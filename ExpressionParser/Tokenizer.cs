@@ -233,12 +233,12 @@ namespace ExpressionParser
             var t = stateTable.TransitionTable;
             // Inside the class "+-/" is a range from '+' to '/', so ',' and '.' also count as
             // operator characters.
-            var OperatorOperator = @"[%&\*\+-/<=>\|^]";
+            var operatorCharacters = @"[%&\*\+-/<=>\|^]";
 
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Initial, @"[0-9]"), TokenizerStates.NumericLiteral);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Initial, @"[A-Za-z]"), TokenizerStates.Identifier);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Initial, @"_"), TokenizerStates.Identifier);
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Initial, @OperatorOperator), TokenizerStates.Operator);
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Initial, operatorCharacters), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Initial, @"!"), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Initial, @"\("), TokenizerStates.OpeningBracket);
             // A closing bracket cannot start a token from Initial, so ")" first in an expression
@@ -261,7 +261,7 @@ namespace ExpressionParser
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, @"[0-9]"), TokenizerStates.NumericLiteral);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, @"[A-Za-z]"), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, @"_"), TokenizerStates.Error);
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, @OperatorOperator), TokenizerStates.Operator);
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, operatorCharacters), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, @"!"), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, @"\("), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.NumericLiteral, @"\)"), TokenizerStates.ClosingBracket);
@@ -272,7 +272,7 @@ namespace ExpressionParser
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, @"[0-9]"), TokenizerStates.Identifier);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, @"[A-Za-z]"), TokenizerStates.Identifier);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, @"_"), TokenizerStates.Identifier);
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, @OperatorOperator), TokenizerStates.Operator);
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, operatorCharacters), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, @"!"), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, @"\("), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Identifier, @"\)"), TokenizerStates.ClosingBracket);
@@ -283,7 +283,7 @@ namespace ExpressionParser
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, @"[0-9]"), TokenizerStates.NumericLiteral);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, @"[A-Za-z]"), TokenizerStates.Identifier);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, @"_"), TokenizerStates.Identifier);
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, @OperatorOperator), TokenizerStates.Operator);
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, operatorCharacters), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, @"!"), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, @"\("), TokenizerStates.OpeningBracket);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.Operator, @"\)"), TokenizerStates.Error);
@@ -295,7 +295,7 @@ namespace ExpressionParser
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, @"[0-9]"), TokenizerStates.NumericLiteral);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, @"[A-Za-z]"), TokenizerStates.Identifier);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, @"_"), TokenizerStates.Identifier);
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, @OperatorOperator), TokenizerStates.Operator);
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, operatorCharacters), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, @"!"), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, @"\("), TokenizerStates.OpeningBracket);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.WhiteSpace, @"\)"), TokenizerStates.ClosingBracket);
@@ -306,7 +306,7 @@ namespace ExpressionParser
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, @"[0-9]"), TokenizerStates.NumericLiteral);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, @"[A-Za-z]"), TokenizerStates.Identifier);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, @"_"), TokenizerStates.Identifier);
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, @OperatorOperator), TokenizerStates.Error);
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, operatorCharacters), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, @"!"), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, @"\("), TokenizerStates.OpeningBracket);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.OpeningBracket, @"\)"), TokenizerStates.ClosingBracket);
@@ -316,7 +316,7 @@ namespace ExpressionParser
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, @"[0-9]"), TokenizerStates.NumericLiteral);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, @"[A-Za-z]"), TokenizerStates.Identifier);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, @"_"), TokenizerStates.Identifier);
-            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, @OperatorOperator), TokenizerStates.Operator);
+            t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, operatorCharacters), TokenizerStates.Operator);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, @"!"), TokenizerStates.Error);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, @"\("), TokenizerStates.OpeningBracket);
             t.Add(new NDFA<TokenizerStates>.TRec<TokenizerStates>(TokenizerStates.ClosingBracket, @"\)"), TokenizerStates.ClosingBracket);

@@ -99,12 +99,10 @@ namespace ExpressionParser
                     // left. For "5 3 -", args is {3, 5}.
                     for (int i = 0; i < len; i++)
                     {
-                        object dt = stack.Pop();
-                        args[i] = dt;
+                        args[i] = stack.Pop();
                     }
 
-                    object res = op.Evaluate(args);
-                    stack.Push(res);
+                    stack.Push(op.Evaluate(args));
                 }
             }
 
