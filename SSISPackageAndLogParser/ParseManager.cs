@@ -127,7 +127,7 @@ namespace SSISPackageAndLogParser
                 // Spreads 0 to 40 percent over the top-level executables, e.g. 8 executables give
                 // 5 per step. With none, the division yields infinity, but the loop body never
                 // runs.
-                float increment = (float)40/(float)totalExecutables;
+                float increment = 40f / totalExecutables;
                 int counter = 0;
                 foreach (Executable ex in package.Executables)
                 {
@@ -185,9 +185,9 @@ namespace SSISPackageAndLogParser
                 taskWrapper.IsContainer = true;
                 collections.Tasks.Add(taskWrapper);
                 IDTSSequence iseq = taskWrapper.Executable as IDTSSequence;
-                foreach (Executable ex1 in iseq.Executables)
+                foreach (Executable child in iseq.Executables)
                 {
-                    taskWrapper.ContainedTaskIDs.Add(AddExecutableToCollectionRecursive(collections, ex1).TaskID);
+                    taskWrapper.ContainedTaskIDs.Add(AddExecutableToCollectionRecursive(collections, child).TaskID);
                 }
 
                 foreach (PrecedenceConstraint pc in iseq.PrecedenceConstraints)
@@ -277,8 +277,8 @@ namespace SSISPackageAndLogParser
             string taskLayoutXPathFormat = "/Package/dwd:DtsControlFlowDiagram/dwd:Layout/dds/ddscontrol/layoutobject/ddsxmlobj/property [@name='LogicalObject' and @value='{0}']/../../..";
             foreach (TaskWrapper tw in collections.Tasks)
             {
-                string xpath1 = string.Format(taskLayoutXPathFormat, (tw.TaskHost as DtsContainer).ID.ToString());
-                XmlNode taskNode = xmlDTA.SelectSingleNode(xpath1, nsmgrDTA);
+                string taskLayoutXpath = string.Format(taskLayoutXPathFormat, tw.TaskHost.ID);
+                XmlNode taskNode = xmlDTA.SelectSingleNode(taskLayoutXpath, nsmgrDTA);
 
                 if (taskNode != null)
                 {
@@ -337,7 +337,7 @@ namespace SSISPackageAndLogParser
                             if (CollapsedTaskNode != null)
                             {
                                 // Any nonzero value counts as collapsed.
-                                tw.LayoutInfo.Collapsed = Convert.ToInt32(CollapsedTaskNode.Attributes["value"].Value) == 0 ? false : true;
+                                tw.LayoutInfo.Collapsed = Convert.ToInt32(CollapsedTaskNode.Attributes["value"].Value) != 0;
                             }
                         }
                     }
@@ -349,8 +349,8 @@ namespace SSISPackageAndLogParser
             string precedenceConstraintXPathFormat = "/Package/dwd:DtsControlFlowDiagram/dwd:Layout/dds/ddscontrol/layoutobject/ddsxmlobj/property [@name='LogicalObject' and @value='{0}']/../../../connector/point";
             foreach (PrecedenceConstraintWrapper pcw in collections.PrecedenceConstraints)
             {
-                string xpath1 = string.Format(precedenceConstraintXPathFormat, pcw.ID.ToString());
-                XmlNodeList precedenceConstraintNodes = xmlDTA.SelectNodes(xpath1, nsmgrDTA);
+                string precedenceConstraintXpath = string.Format(precedenceConstraintXPathFormat, pcw.ID);
+                XmlNodeList precedenceConstraintNodes = xmlDTA.SelectNodes(precedenceConstraintXpath, nsmgrDTA);
 
                 // SelectNodes returns an empty list rather than null when nothing matches, so each
                 // constraint gets a layout, possibly with no points.

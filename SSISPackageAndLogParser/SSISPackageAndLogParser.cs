@@ -73,10 +73,10 @@ namespace SSISPackageAndLogParser
                             lineCounter++;
 
                             //Read a line from log file and split it
-                            string[] parts = tempLine.Split(",".ToCharArray(), 11);
+                            string[] parts = tempLine.Split(",".ToCharArray(), LogFormat.FieldsInLogEntry);
 
                             //If the split is of 11 parts (total), then store the current line in the previous line (It will be parsed in the next iteration)
-                            if (parts.Length == 11)
+                            if (parts.Length == LogFormat.FieldsInLogEntry)
                             {
                                 // A physical line that splits into exactly 11 parts starts a new
                                 // record. It is held back here and becomes the start of the next
@@ -98,16 +98,16 @@ namespace SSISPackageAndLogParser
                         #endregion
 
                         //Split the line
-                        string[] parts1 = line.Split(",".ToCharArray(), 11);
+                        string[] fields = line.Split(",".ToCharArray(), LogFormat.FieldsInLogEntry);
                         // On the first pass the line is still empty because the first record was
                         // only moved into previousLine. That empty text splits into one part and
                         // is skipped here, as is any fragment that cannot produce 11 fields.
-                        if (parts1.Length != 11) // eliminate invalid entries
+                        if (fields.Length != LogFormat.FieldsInLogEntry) // eliminate invalid entries
                         {
                             continue;
                         }
 
-                        LogFormat logEntry = new LogFormat(parts1, dateTimeFormat);
+                        LogFormat logEntry = new LogFormat(fields, dateTimeFormat);
                         logEntry.Order = order++;
                         // A record's DurationLogRecord is the gap to the next record, so it is
                         // filled in only when the next record arrives. The last record keeps
@@ -115,7 +115,7 @@ namespace SSISPackageAndLogParser
                         // the earlier record 7. Math.Abs keeps out-of-order timestamps positive,
                         // and Convert.ToInt32 rounds fractional seconds to the nearest integer.
                         if (prevRecord != null)
-                            prevRecord.DurationLogRecord = Convert.ToInt32(Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(prevRecord.StartTime).TotalSeconds)));
+                            prevRecord.DurationLogRecord = Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(prevRecord.StartTime).TotalSeconds));
                         else
                             logEntry.DurationLogRecord = 0;
 
@@ -159,7 +159,7 @@ namespace SSISPackageAndLogParser
                             // been applied.
                             info.ResetTaskTimeOffsetForNextEvent = false;
 
-                            logEntry.DurationTaskEvent = Convert.ToInt32(Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(previousTaskTime).TotalSeconds)));
+                            logEntry.DurationTaskEvent = Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(previousTaskTime).TotalSeconds));
 
                             // info refers to the same object stored in the dictionary, so this
                             // updates the baseline for the next event of this source.
@@ -311,7 +311,7 @@ namespace SSISPackageAndLogParser
                         #endregion
 
                         if (prevRecord != null)
-                            prevRecord.DurationLogRecord = Convert.ToInt32(Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(prevRecord.StartTime).TotalSeconds)));
+                            prevRecord.DurationLogRecord = Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(prevRecord.StartTime).TotalSeconds));
                         else
                             logEntry.DurationLogRecord = 0;
 
@@ -350,7 +350,7 @@ namespace SSISPackageAndLogParser
 
                             info.ResetTaskTimeOffsetForNextEvent = false;
 
-                            logEntry.DurationTaskEvent = Convert.ToInt32(Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(previousTaskTime).TotalSeconds)));
+                            logEntry.DurationTaskEvent = Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(previousTaskTime).TotalSeconds));
 
                             taskExecutionInfo[logEntry.SourceId].LogRecord = logEntry;
 
@@ -560,7 +560,7 @@ namespace SSISPackageAndLogParser
                     logEntry.Order = order++;
 
                     if (prevRecord != null)
-                        prevRecord.DurationLogRecord = Convert.ToInt32(Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(prevRecord.StartTime).TotalSeconds)));
+                        prevRecord.DurationLogRecord = Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(prevRecord.StartTime).TotalSeconds));
                     else
                         logEntry.DurationLogRecord = 0;
 
@@ -600,7 +600,7 @@ namespace SSISPackageAndLogParser
 
                         info.ResetTaskTimeOffsetForNextEvent = false;
 
-                        logEntry.DurationTaskEvent = Convert.ToInt32(Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(previousTaskTime).TotalSeconds)));
+                        logEntry.DurationTaskEvent = Math.Abs(Convert.ToInt32(logEntry.StartTime.Subtract(previousTaskTime).TotalSeconds));
 
                         // info is the stored object, so this moves the baseline to the current
                         // event.
