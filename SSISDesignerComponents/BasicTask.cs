@@ -393,21 +393,21 @@ namespace SSISDesignerComponents
                     // Index 0 is the end glued to the precedence executable (pc1) and the last
                     // index is the end glued to the constrained executable (pc2). With a single
                     // point, both indices name the same point.
-                    int pointIdx2 = 0;
-                    int pointIdx1 = p.Details.LayoutInfo.Points.Length -  1;
+                    int pointIdx1 = 0;
+                    int pointIdx2 = p.Details.LayoutInfo.Points.Length -  1;
 
                     // Each pair moves only the end whose executable is this task, because
                     // MovePointIfContainedInRectangle returns at once when the IDs differ. An end
                     // already moved onto the new edge is not inside the later strips, so the order
                     // of the pairs does not matter.
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx2], expandedRectangle.Bottom, false,  _details.TaskID, pc1);
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx1], expandedRectangle.Bottom, false,  _details.TaskID, pc2);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx1], expandedRectangle.Bottom, false,  _details.TaskID, pc1);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx2], expandedRectangle.Bottom, false,  _details.TaskID, pc2);
 
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToRight,  ref p.Details.LayoutInfo.Points[pointIdx2],  expandedRectangle.Top + expandedRectangle.Height/2, false, _details.TaskID, pc1);
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToRight,  ref p.Details.LayoutInfo.Points[pointIdx1],  expandedRectangle.Top + expandedRectangle.Height/2, false, _details.TaskID, pc2);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToRight,  ref p.Details.LayoutInfo.Points[pointIdx1],  expandedRectangle.Top + expandedRectangle.Height/2, false, _details.TaskID, pc1);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToRight,  ref p.Details.LayoutInfo.Points[pointIdx2],  expandedRectangle.Top + expandedRectangle.Height/2, false, _details.TaskID, pc2);
 
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack,  ref p.Details.LayoutInfo.Points[pointIdx2], expandedRectangle.Top + expandedRectangle.Height / 2, false, _details.TaskID, pc1);
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack,  ref p.Details.LayoutInfo.Points[pointIdx1], expandedRectangle.Top + expandedRectangle.Height / 2, false, _details.TaskID, pc2);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack,  ref p.Details.LayoutInfo.Points[pointIdx1], expandedRectangle.Top + expandedRectangle.Height / 2, false, _details.TaskID, pc1);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack,  ref p.Details.LayoutInfo.Points[pointIdx2], expandedRectangle.Top + expandedRectangle.Height / 2, false, _details.TaskID, pc2);
                 }
             }
             else if (_details.IsContainer && !IsExpanded)
@@ -438,18 +438,18 @@ namespace SSISDesignerComponents
                         continue;
                     }
 
-                    int pointIdx2 = 0;
-                    int pointIdx1 = p.Details.LayoutInfo.Points.Length - 1;
+                    int pointIdx1 = 0;
+                    int pointIdx2 = p.Details.LayoutInfo.Points.Length - 1;
                     
                     // Each end point is moved vertically only; its X stays the same.
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx2],   captionRectangle.Bottom, false, _details.TaskID, pc1);
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx1],   captionRectangle.Bottom, false, _details.TaskID, pc2);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx1],   captionRectangle.Bottom, false, _details.TaskID, pc1);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToBottom, ref p.Details.LayoutInfo.Points[pointIdx2],   captionRectangle.Bottom, false, _details.TaskID, pc2);
 
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopFwd, ref p.Details.LayoutInfo.Points[pointIdx2], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc1);
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopFwd, ref p.Details.LayoutInfo.Points[pointIdx1], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc2);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopFwd, ref p.Details.LayoutInfo.Points[pointIdx1], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc1);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopFwd, ref p.Details.LayoutInfo.Points[pointIdx2], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc2);
 
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack, ref p.Details.LayoutInfo.Points[pointIdx2], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc1);
-                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack, ref p.Details.LayoutInfo.Points[pointIdx1], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc2);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack, ref p.Details.LayoutInfo.Points[pointIdx1], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc1);
+                    MovePointIfContainedInRectangle(ref isMoved, rectForPointsPointingToTopBack, ref p.Details.LayoutInfo.Points[pointIdx2], captionRectangle.Top + captionRectangle.Height / 2, false, _details.TaskID, pc2);
                 }
             }
 

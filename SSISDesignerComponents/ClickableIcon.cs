@@ -45,7 +45,7 @@ namespace SSISDesignerComponents{
             g.DrawImage(bitmap, rectangle);
 
             Point p1 = new Point(rectangle.Location.X, rectangle.Location.Y);
-            Point p2 = new Point(rectangle.Location.X + rectangle.Size.Width, rectangle.Location.Y + +rectangle.Size.Height);
+            Point p2 = new Point(rectangle.Location.X + rectangle.Size.Width, rectangle.Location.Y + rectangle.Size.Height);
             Point[] newPoints = { p1, p2 };
             g.Transform.TransformPoints(newPoints);
             HitRegion = new Rectangle(newPoints[0].X, newPoints[0].Y, newPoints[1].X - newPoints[0].X, newPoints[1].Y - newPoints[0].Y);

@@ -69,7 +69,7 @@ namespace SSISDesignerComponents
         /// example before Reset.
         /// </summary>
         public BasicTask GetTaskWithID(string taskID) => 
-            this._tasks.Where<BasicTask>(x => x.Details.TaskID == taskID).FirstOrDefault<BasicTask>();
+            this._tasks.Where(x => x.Details.TaskID == taskID).FirstOrDefault();
 
         public void Locate(string taskID)
         {
@@ -97,7 +97,7 @@ namespace SSISDesignerComponents
             int centerX = task.LocationInClientCoordinates.X + (task.SizeInClientCoordinates.Width / 2);
             int centerY = task.LocationInClientCoordinates.Y + (task.SizeInClientCoordinates.Height / 2);
             bool isOutOfView = false;
-            if ((((centerY > this.pnlCanvas.Height) || (centerY < 0)) || ((centerX > this.pnlCanvas.Width) || (centerX < 0))) ? true : false)
+            if (((centerY > this.pnlCanvas.Height) || (centerY < 0)) || ((centerX > this.pnlCanvas.Width) || (centerX < 0)))
             {
                 isOutOfView = true;
             }
@@ -243,20 +243,19 @@ namespace SSISDesignerComponents
 
         private void pnlCanvas_Paint(object sender, PaintEventArgs e)
         {
-            float normalizationFactor = this.NormalizationFactor;
             // Width and height use the same factor, so the drawing keeps its aspect ratio.
-            float heightNormalizationFactor = this.NormalizationFactor;
+            float normalizationFactor = this.NormalizationFactor;
             Graphics graphics = e.Graphics;
             using (SolidBrush backBrush = new SolidBrush(this.pnlCanvas.BackColor))
                 graphics.FillRectangle(backBrush, new Rectangle(this.pnlCanvas.Location, this.pnlCanvas.Size));
             // Tasks use fixed 200-unit margin scaled with the drawing, so the top-left of the
             // package bounds lands at 200*scale pixels rather than at the panel edge. Example:
             // scale 0.5 gives an origin of (100, 100).
-            Point origin = new Point((int) (200f * (normalizationFactor * this.OverallZoomFactor)), (int) (200f * (heightNormalizationFactor * this.OverallZoomFactor)));
+            Point origin = new Point((int) (200f * (normalizationFactor * this.OverallZoomFactor)), (int) (200f * (normalizationFactor * this.OverallZoomFactor)));
             // Shifting by the negative package bounds moves the package's own top-left corner to
             // the origin, whatever coordinates the tasks were laid out in.
             float offsetX = -this.PackageBounds.X * (normalizationFactor * this.OverallZoomFactor);
-            float offsetY = -this.PackageBounds.Y * (heightNormalizationFactor * this.OverallZoomFactor);
+            float offsetY = -this.PackageBounds.Y * (normalizationFactor * this.OverallZoomFactor);
             // The scroll bar value is only applied while the bar is visible; a hidden bar may
             // still hold an old Value, which must not shift the drawing.
             if (this.sbCanvasH.Visible)
@@ -275,7 +274,7 @@ namespace SSISDesignerComponents
             {
                 graphics.TranslateTransform(offsetX, offsetY);
             }
-            graphics.ScaleTransform(normalizationFactor * this.OverallZoomFactor, heightNormalizationFactor * this.OverallZoomFactor);
+            graphics.ScaleTransform(normalizationFactor * this.OverallZoomFactor, normalizationFactor * this.OverallZoomFactor);
             graphics.SmoothingMode = SmoothingMode.AntiAlias;
             if (this._precedenceConstraints != null)
             {
@@ -359,8 +358,8 @@ namespace SSISDesignerComponents
                 {
                     return 1f;
                 }
-                float widthFactor = ((float) this.GraphWidth) / ((float) this._dataCanvasSize.Width);
-                float heightFactor = ((float) this.GraphHeight) / ((float) this._dataCanvasSize.Height);
+                float widthFactor = ((float) this.GraphWidth) / this._dataCanvasSize.Width;
+                float heightFactor = ((float) this.GraphHeight) / this._dataCanvasSize.Height;
                 return ((widthFactor <= heightFactor) ? widthFactor : heightFactor);
             }
         }
@@ -377,7 +376,7 @@ namespace SSISDesignerComponents
         private void Zoomed()
         {
             this.lblZoomValue.Text = this.trackBarZoom.Value.ToString() + " %";
-            this.OverallZoomFactor = ((float) this.trackBarZoom.Value) / 100f;
+            this.OverallZoomFactor = this.trackBarZoom.Value / 100f;
             this.SetScrollBarValues();
             this.pnlCanvas.Invalidate();
         }
@@ -391,7 +390,7 @@ namespace SSISDesignerComponents
         /// </summary>
         private void SetScrollBarValues()
         {
-            this.OverallZoomFactor = ((float) this.trackBarZoom.Value) / 100f;
+            this.OverallZoomFactor = this.trackBarZoom.Value / 100f;
             int zoomedHeight = (int) (this.originalGraphHeight * this.OverallZoomFactor);
             int zoomedWidth = (int) (this.originalGraphWidth * this.OverallZoomFactor);
             if (zoomedHeight > this.originalGraphHeight)
@@ -560,7 +559,7 @@ namespace SSISDesignerComponents
                 {
                     foreach (string taskID in task.Details.ContainedTaskIDs)
                     {
-                        BasicTask containedTask = this._tasks.Where<BasicTask>(x => x.Details.TaskID == taskID).FirstOrDefault<BasicTask>();
+                        BasicTask containedTask = this._tasks.Where(x => x.Details.TaskID == taskID).FirstOrDefault();
                         if (containedTask != null)
                         {
                             task.ContainedTasks.Add(containedTask);
@@ -582,7 +581,7 @@ namespace SSISDesignerComponents
                 {
                     foreach (string pcID in task.Details.ContainedPCIDs)
                     {
-                        PrecedenceConstraintDesignInfo info = this._precedenceConstraints.Where<PrecedenceConstraintDesignInfo>(x => x.Details.ID == pcID).FirstOrDefault<PrecedenceConstraintDesignInfo>();
+                        PrecedenceConstraintDesignInfo info = this._precedenceConstraints.Where(x => x.Details.ID == pcID).FirstOrDefault();
                         if (info != null)
                         {
                             task.ContainedPCs.Add(info);
@@ -720,7 +719,7 @@ namespace SSISDesignerComponents
                 this.BubbleDtsPropertyContainerSelectedEvent(((DtsContainer) this.Package.Package).Name, "Package", this.Package.PackageProperties, this.Package);
                 return true;
             }
-            BasicTask task = this._tasks.Where<BasicTask>(x => x.Details.TaskID == id).FirstOrDefault<BasicTask>();
+            BasicTask task = this._tasks.Where(x => x.Details.TaskID == id).FirstOrDefault();
             if (task == null)
             {
                 return false;
@@ -756,7 +755,7 @@ namespace SSISDesignerComponents
         {
             using (frmEventsViewer viewer = new frmEventsViewer { 
                 HeaderText = "All events for the task '" + task.ObjName + "'",
-                DataSource = this._debugger.Records.Where<LogFormat>(x => x.SourceId == task.ID).ToList<LogFormat>()
+                DataSource = this._debugger.Records.Where(x => x.SourceId == task.ID).ToList()
             })
                 viewer.ShowDialog();
         }
@@ -855,19 +854,19 @@ namespace SSISDesignerComponents
             this.pnlTop.Name = "pnlTop";
             this.pnlTop.Orientation = System.Windows.Forms.Orientation.Horizontal;
             this.pnlTop.Panel1.Controls.Add(this.pnlCanvas);
-            this.pnlTop.Panel2.BackColor = System.Drawing.Color.FromArgb(0xc0, 0xc0, 0xff);
+            this.pnlTop.Panel2.BackColor = System.Drawing.Color.FromArgb(192, 192, 255);
             this.pnlTop.Panel2.Controls.Add(this.btnZoomOut);
             this.pnlTop.Panel2.Controls.Add(this.btnZoomIn);
             this.pnlTop.Panel2.Controls.Add(this.lblZoomValue);
             this.pnlTop.Panel2.Controls.Add(this.trackBarZoom);
-            this.pnlTop.Size = new System.Drawing.Size(0x2f6, 0x1ff);
-            this.pnlTop.SplitterDistance = 0x1da;
+            this.pnlTop.Size = new System.Drawing.Size(758, 511);
+            this.pnlTop.SplitterDistance = 474;
             this.pnlTop.TabIndex = 1;
             this.lblZoomValue.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.lblZoomValue.Font = new System.Drawing.Font("Microsoft Sans Serif", 7f, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte) 0));
-            this.lblZoomValue.Location = new System.Drawing.Point(0x2b4, 0);
+            this.lblZoomValue.Location = new System.Drawing.Point(692, 0);
             this.lblZoomValue.Name = "lblZoomValue";
-            this.lblZoomValue.Size = new System.Drawing.Size(0x2d, 13);
+            this.lblZoomValue.Size = new System.Drawing.Size(45, 13);
             this.lblZoomValue.TabIndex = 1;
             this.lblZoomValue.Text = "100 %";
             this.lblZoomValue.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -875,10 +874,10 @@ namespace SSISDesignerComponents
             this.btnZoomOut.BackColor = System.Drawing.SystemColors.ControlLight;
             this.btnZoomOut.Dome = true;
             this.btnZoomOut.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte) 0));
-            this.btnZoomOut.Location = new System.Drawing.Point(0x239, 7);
+            this.btnZoomOut.Location = new System.Drawing.Point(569, 7);
             this.btnZoomOut.Name = "btnZoomOut";
             this.btnZoomOut.RecessDepth = 0;
-            this.btnZoomOut.Size = new System.Drawing.Size(0x12, 0x12);
+            this.btnZoomOut.Size = new System.Drawing.Size(18, 18);
             this.btnZoomOut.TabIndex = 3;
             this.btnZoomOut.Text = "-";
             this.btnZoomOut.UseVisualStyleBackColor = true;
@@ -887,22 +886,22 @@ namespace SSISDesignerComponents
             this.btnZoomIn.BackColor = System.Drawing.SystemColors.ControlLight;
             this.btnZoomIn.Dome = true;
             this.btnZoomIn.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25f, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte) 0));
-            this.btnZoomIn.Location = new System.Drawing.Point(0x2e1, 7);
+            this.btnZoomIn.Location = new System.Drawing.Point(737, 7);
             this.btnZoomIn.Name = "btnZoomIn";
             this.btnZoomIn.RecessDepth = 0;
-            this.btnZoomIn.Size = new System.Drawing.Size(0x12, 0x12);
+            this.btnZoomIn.Size = new System.Drawing.Size(18, 18);
             this.btnZoomIn.TabIndex = 2;
             this.btnZoomIn.Text = "+";
             this.btnZoomIn.UseVisualStyleBackColor = true;
             this.btnZoomIn.Click += new System.EventHandler(this.btnZoomIn_Click);
             this.trackBarZoom.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
-            this.trackBarZoom.BackColor = System.Drawing.Color.FromArgb(0xc0, 0xc0, 0xff);
+            this.trackBarZoom.BackColor = System.Drawing.Color.FromArgb(192, 192, 255);
             this.trackBarZoom.LargeChange = 20;
-            this.trackBarZoom.Location = new System.Drawing.Point(0x247, 8);
-            this.trackBarZoom.Maximum = 0x3e8;
+            this.trackBarZoom.Location = new System.Drawing.Point(583, 8);
+            this.trackBarZoom.Maximum = 1000;
             this.trackBarZoom.Minimum = 20;
             this.trackBarZoom.Name = "trackBarZoom";
-            this.trackBarZoom.Size = new System.Drawing.Size(160, 0x2d);
+            this.trackBarZoom.Size = new System.Drawing.Size(160, 45);
             this.trackBarZoom.SmallChange = 10;
             this.trackBarZoom.TabIndex = 0;
             this.trackBarZoom.TickFrequency = 50;
@@ -911,22 +910,22 @@ namespace SSISDesignerComponents
             this.trackBarZoom.Scroll += new System.EventHandler(this.trackBarZoom_Scroll);
             this.contextMenuStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.showAllEventsForThisTaskToolStripMenuItem, this.showEventsExecutedTillNowForThisTaskToolStripMenuItem, this.breakpointsToolStripMenuItem });
             this.contextMenuStrip1.Name = "contextMenuStrip1";
-            this.contextMenuStrip1.Size = new System.Drawing.Size(0x129, 70);
+            this.contextMenuStrip1.Size = new System.Drawing.Size(297, 70);
             this.contextMenuStrip1.Text = "Breakpoints";
             this.showAllEventsForThisTaskToolStripMenuItem.Name = "showAllEventsForThisTaskToolStripMenuItem";
-            this.showAllEventsForThisTaskToolStripMenuItem.Size = new System.Drawing.Size(0x128, 0x16);
+            this.showAllEventsForThisTaskToolStripMenuItem.Size = new System.Drawing.Size(296, 22);
             this.showAllEventsForThisTaskToolStripMenuItem.Text = "Show all events for this task";
             this.showAllEventsForThisTaskToolStripMenuItem.Click += new System.EventHandler(this.showAllEventsForThisTaskToolStripMenuItem_Click);
             this.showEventsExecutedTillNowForThisTaskToolStripMenuItem.Name = "showEventsExecutedTillNowForThisTaskToolStripMenuItem";
-            this.showEventsExecutedTillNowForThisTaskToolStripMenuItem.Size = new System.Drawing.Size(0x128, 0x16);
+            this.showEventsExecutedTillNowForThisTaskToolStripMenuItem.Size = new System.Drawing.Size(296, 22);
             this.showEventsExecutedTillNowForThisTaskToolStripMenuItem.Text = "Show events executed till now for this task";
             this.showEventsExecutedTillNowForThisTaskToolStripMenuItem.Click += new System.EventHandler(this.showEventsExecutedTillNowForThisTaskToolStripMenuItem_Click);
             this.breakpointsToolStripMenuItem.Name = "breakpointsToolStripMenuItem";
-            this.breakpointsToolStripMenuItem.Size = new System.Drawing.Size(0x128, 0x16);
+            this.breakpointsToolStripMenuItem.Size = new System.Drawing.Size(296, 22);
             this.breakpointsToolStripMenuItem.Text = "Breakpoints";
             this.breakpointsToolStripMenuItem.Click += new System.EventHandler(this.breakpointsToolStripMenuItem_Click);
             this.pnlCanvas.AutoScroll = true;
-            this.pnlCanvas.BackColor = System.Drawing.Color.FromArgb(0xfb, 0xf9, 0xd9);
+            this.pnlCanvas.BackColor = System.Drawing.Color.FromArgb(251, 249, 217);
             this.pnlCanvas.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.pnlCanvas.Controls.Add(this.sbCanvasH);
             this.pnlCanvas.Controls.Add(this.sbCanvasV);
@@ -934,30 +933,30 @@ namespace SSISDesignerComponents
             this.pnlCanvas.Dock = System.Windows.Forms.DockStyle.Fill;
             this.pnlCanvas.Location = new System.Drawing.Point(0, 0);
             this.pnlCanvas.Name = "pnlCanvas";
-            this.pnlCanvas.Size = new System.Drawing.Size(0x2f6, 0x1da);
+            this.pnlCanvas.Size = new System.Drawing.Size(758, 474);
             this.pnlCanvas.TabIndex = 1;
             this.pnlCanvas.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pnlCanvas_MouseMove);
             this.pnlCanvas.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.pnlCanvas_MouseDoubleClick);
             this.pnlCanvas.MouseClick += new System.Windows.Forms.MouseEventHandler(this.pnlCanvas_MouseClick);
             this.sbCanvasH.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right);
-            this.sbCanvasH.Location = new System.Drawing.Point(0, 0x1c6);
+            this.sbCanvasH.Location = new System.Drawing.Point(0, 454);
             this.sbCanvasH.Name = "sbCanvasH";
-            this.sbCanvasH.Size = new System.Drawing.Size(0x2e4, 0x12);
+            this.sbCanvasH.Size = new System.Drawing.Size(740, 18);
             this.sbCanvasH.TabIndex = 1;
             this.sbCanvasH.Visible = false;
             this.sbCanvasH.Scroll += new System.Windows.Forms.ScrollEventHandler(this.sbCanvasH_Scroll);
             this.sbCanvasV.Anchor = (System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.sbCanvasV.Location = new System.Drawing.Point(738, 0);
             this.sbCanvasV.Name = "sbCanvasV";
-            this.sbCanvasV.Size = new System.Drawing.Size(0x12, 0x1c8);
+            this.sbCanvasV.Size = new System.Drawing.Size(18, 456);
             this.sbCanvasV.TabIndex = 0;
             this.sbCanvasV.Visible = false;
             this.sbCanvasV.Scroll += new System.Windows.Forms.ScrollEventHandler(this.sbCanvasV_Scroll);
             this.pnlScrollCorner.Anchor = (System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right);
             this.pnlScrollCorner.BackColor = System.Drawing.SystemColors.ButtonFace;
-            this.pnlScrollCorner.Location = new System.Drawing.Point(0x2e3, 0x1c7);
+            this.pnlScrollCorner.Location = new System.Drawing.Point(739, 455);
             this.pnlScrollCorner.Name = "pnlScrollCorner";
-            this.pnlScrollCorner.Size = new System.Drawing.Size(0x11, 0x11);
+            this.pnlScrollCorner.Size = new System.Drawing.Size(17, 17);
             this.pnlScrollCorner.TabIndex = 2;
             this.pnlScrollCorner.Visible = false;
             base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
@@ -965,7 +964,7 @@ namespace SSISDesignerComponents
             this.BackColor = System.Drawing.Color.White;
             base.Controls.Add(this.pnlTop);
             base.Name = "DesignSurface";
-            base.Size = new System.Drawing.Size(0x2f6, 0x1ff);
+            base.Size = new System.Drawing.Size(758, 511);
             base.Load += new System.EventHandler(this.DesignSurface_Load);
             base.Resize += new System.EventHandler(this.DesignSurface_Resize);
             this.pnlTop.Panel1.ResumeLayout(false);

@@ -124,10 +124,9 @@ namespace SSISDesignerComponents {
                 g.FillEllipse(currentBrush, _details.LayoutInfo.Points[0].X - t / 2, _details.LayoutInfo.Points[0].Y - t / 2, t, t);
 
 
-                // Despite the names, "last" is the point before the final one, and "secondToLast"
-                // is the final point where the arrow tip sits. At least two points are required.
-                Point last = _details.LayoutInfo.Points[_details.LayoutInfo.Points.Length - 2];
-                Point secondToLast = _details.LayoutInfo.Points[_details.LayoutInfo.Points.Length - 1];
+                // The arrow tip sits on the last point. At least two points are required.
+                Point secondToLast = _details.LayoutInfo.Points[_details.LayoutInfo.Points.Length - 2];
+                Point last = _details.LayoutInfo.Points[_details.LayoutInfo.Points.Length - 1];
                 // The arrowhead is l deep and l wide. Its base lies l back from the tip along the
                 // final segment.
                 int l = 300;
@@ -136,21 +135,21 @@ namespace SSISDesignerComponents {
 
                 // A vertical final segment gets a horizontal base. Otherwise the final segment is
                 // taken as horizontal.
-                if (last.X == secondToLast.X) {
+                if (secondToLast.X == last.X) {
                     // The sign points back toward the previous point, so the head opens away from
                     // the tip.
-                    int sign = last.Y > secondToLast.Y ? 1 : -1;
-                    pt1 = new Point(secondToLast.X - l / 2, secondToLast.Y + sign * l);
-                    pt2 = new Point(secondToLast.X + l / 2, secondToLast.Y + sign * l);
+                    int sign = secondToLast.Y > last.Y ? 1 : -1;
+                    pt1 = new Point(last.X - l / 2, last.Y + sign * l);
+                    pt2 = new Point(last.X + l / 2, last.Y + sign * l);
                 } else {
-                    int sign = last.X > secondToLast.X ? 1 : -1;
-                    pt1 = new Point(secondToLast.X + sign * l, secondToLast.Y - l / 2);
-                    pt2 = new Point(secondToLast.X + sign * l, secondToLast.Y + l / 2);
+                    int sign = secondToLast.X > last.X ? 1 : -1;
+                    pt1 = new Point(last.X + sign * l, last.Y - l / 2);
+                    pt2 = new Point(last.X + sign * l, last.Y + l / 2);
                 }
 
                 Point[] pts =
                     {
-                        secondToLast,
+                        last,
                         pt1,
                         pt2
                     };
@@ -169,31 +168,30 @@ namespace SSISDesignerComponents {
                 // Selected constraints show a square handle, 225 units wide, at every layout
                 // point.
                 if (IsSelected) {
-                    int sz1f = l * 3 / 4;
-                    int sz1h = sz1f / 2;
-                    Size sz1 = new Size(sz1f, sz1f);
+                    int handleWidth = l * 3 / 4;
+                    int halfHandleWidth = handleWidth / 2;
+                    Size handleSize = new Size(handleWidth, handleWidth);
 
                     foreach (Point p in _details.LayoutInfo.Points) {
 
-                        g.FillRectangle(PCSolidBlackBrush, new Rectangle(new Point(p.X - sz1h, p.Y - sz1h), sz1));
+                        g.FillRectangle(PCSolidBlackBrush, new Rectangle(new Point(p.X - halfHandleWidth, p.Y - halfHandleWidth), handleSize));
                     }
                 }
-                Point[] t1 = new Point[newpoints.Length];
-                newpoints.CopyTo(t1, 0);
+                Point[] linePoints = new Point[newpoints.Length];
+                newpoints.CopyTo(linePoints, 0);
 
                 // The bounding box of the start dot, from top-left to bottom-right.
-                Point[] t2 = { new Point(newpoints[0].X - t / 2, newpoints[0].Y - t / 2), new Point(newpoints[0].X - t / 2 + t, newpoints[0].Y - t / 2 + t) };
-                newpoints.CopyTo(t1, 0);
+                Point[] dotCorners = { new Point(newpoints[0].X - t / 2, newpoints[0].Y - t / 2), new Point(newpoints[0].X - t / 2 + t, newpoints[0].Y - t / 2 + t) };
                 HitRegion.Dispose();
                 HitRegion = new GraphicsPath();
                 // All three shapes are converted to device space, so IsHit can test raw mouse
                 // coordinates.
-                g.Transform.TransformPoints(t1);
-                g.Transform.TransformPoints(t2);
+                g.Transform.TransformPoints(linePoints);
+                g.Transform.TransformPoints(dotCorners);
                 g.Transform.TransformPoints(pts);
                 
-                HitRegion.AddLines(t1);
-                HitRegion.AddEllipse(t2[0].X, t2[0].Y, t2[1].X - t2[0].X, t2[1].Y - t2[0].Y);
+                HitRegion.AddLines(linePoints);
+                HitRegion.AddEllipse(dotCorners[0].X, dotCorners[0].Y, dotCorners[1].X - dotCorners[0].X, dotCorners[1].Y - dotCorners[0].Y);
                 HitRegion.AddPolygon(pts);
 
             } else {

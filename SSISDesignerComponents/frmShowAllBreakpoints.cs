@@ -67,7 +67,6 @@ namespace SSISDesignerComponents
 		if (_logDebugInfo != null)
 		{
 			var breakpoints = _logDebugInfo.BreakPoints;
-			List<EventInfo> eventList = DtsEventsList.EventList;
 			var bpInfos = new List<BreakPointInfo>(breakpoints.Count);
 			foreach(var bp in breakpoints)
 			{
@@ -142,7 +141,7 @@ namespace SSISDesignerComponents
 		}
 	}
 
-	private void frmEditTaskBreakpoints_KeyDown(object sender, KeyEventArgs e)
+	private void frmShowAllBreakpoints_KeyDown(object sender, KeyEventArgs e)
 	{
 		if (e.KeyCode == Keys.Escape)
 		{
@@ -377,7 +376,7 @@ namespace SSISDesignerComponents
 		this.Padding = new Padding(10);
 		this.Text = "All breakpoints";
 		this.Load += new EventHandler(this.frmShowAllBreakpoints_Load);
-		this.KeyDown += new KeyEventHandler(this.frmEditTaskBreakpoints_KeyDown);
+		this.KeyDown += new KeyEventHandler(this.frmShowAllBreakpoints_KeyDown);
 		this.Controls.SetChildIndex(this.btnOK, 0);
 		this.Controls.SetChildIndex(this.btnCancel, 0);
 		this.Controls.SetChildIndex(this.btnSelectAll, 0);
