@@ -61,7 +61,7 @@ namespace UIControls
         {
             FilteredGridViewConfiguration fc = new FilteredGridViewConfiguration();
 
-            var query1 =   from x in node.Element("ColumnFilters").Elements("ColumnFilter").OrderBy(x => Convert.ToInt32(x.Element("SortOrder").Value))
+            var columnFilters = from x in node.Element("ColumnFilters").Elements("ColumnFilter").OrderBy(x => Convert.ToInt32(x.Element("SortOrder").Value))
                            select new ColumnFilter()
                            {
                                FilterDisplayName = Convert.ToString(x.Element("FilterDisplayName").Value),
@@ -74,7 +74,7 @@ namespace UIControls
 
             // Row filters read no IsEnabled or values from the XML, so they start off with empty
             // values.
-            var query2 = from x in node.Element("RowFilters").Elements("RowFilter").OrderBy(x => Convert.ToInt32(x.Element("SortOrder").Value))
+            var rowFilters = from x in node.Element("RowFilters").Elements("RowFilter").OrderBy(x => Convert.ToInt32(x.Element("SortOrder").Value))
                          select new RowFilter()
                          {
                              FilterDisplayName = Convert.ToString(x.Element("FilterDisplayName").Value),
@@ -87,8 +87,8 @@ namespace UIControls
 
             // The queries are lazy, so parsing and conversion errors come up here, not where they
             // are declared.
-            fc.ColumnFilters = query1.ToList<ColumnFilter>();
-            fc.RowFilters = query2.ToList<RowFilter>();
+            fc.ColumnFilters = columnFilters.ToList();
+            fc.RowFilters = rowFilters.ToList();
 
             return fc;
         }

@@ -114,15 +114,15 @@ namespace UIControls
 			if (e.Index < 0 || e.Index >= Items.Count)
 				return;
 
-			Rectangle r1 = e.Bounds;
+			Rectangle textRectangle = e.Bounds;
 			// Text starts 2 pixels after the icon column and 1 pixel lower; the selection fill
 			// uses the same area without that drop.
-			r1.X += IconWidth + 2;
-			r1.Y += 1;
-            Rectangle r2 = new Rectangle(r1.X, r1.Y, r1.Width, r1.Height);
-            r2.Y -= 1;
-			Rectangle r3 = e.Bounds;
-			r3.Width = IconWidth;
+			textRectangle.X += IconWidth + 2;
+			textRectangle.Y += 1;
+            Rectangle selectionRectangle = new Rectangle(textRectangle.X, textRectangle.Y, textRectangle.Width, textRectangle.Height);
+            selectionRectangle.Y -= 1;
+			Rectangle iconRectangle = e.Bounds;
+			iconRectangle.Width = IconWidth;
 
 			Brush myBrush;
 			if ((e.State & DrawItemState.Selected) > 0)
@@ -135,16 +135,16 @@ namespace UIControls
             }
 			if ((e.State & DrawItemState.Selected) > 0)
 			{
-				e.Graphics.FillRectangle(Brushes.SlateBlue, r2);
+				e.Graphics.FillRectangle(Brushes.SlateBlue, selectionRectangle);
 			}
 			else
 			{
 				e.DrawBackground();
 			}
             // The icon stays null when the type is not one of the four known ones.
-            e.Graphics.DrawIcon(GetIcon(((IntellisenseBoxItem)Items[e.Index]).IconType), r3);
+            e.Graphics.DrawIcon(GetIcon(((IntellisenseBoxItem)Items[e.Index]).IconType), iconRectangle);
 			e.Graphics.DrawString(Items[e.Index].ToString(),
-			e.Font, myBrush, r1, StringFormat.GenericDefault);
+			e.Font, myBrush, textRectangle, StringFormat.GenericDefault);
 			e.DrawFocusRectangle();
 		}
 
@@ -284,11 +284,11 @@ namespace UIControls
         void _associatedTextBox_KeyPress(object sender, KeyPressEventArgs e)
         {
             // Lets make sure this isn't a Control-Space Hot key combination
-            short key1 = APICalls.GetAsyncKeyState(APICalls.VK_CONTROL);
+            short controlKeyState = APICalls.GetAsyncKeyState(APICalls.VK_CONTROL);
             // Stops the space of Ctrl+Space being typed: both high-bit values mean Ctrl is down.
             if (e.KeyChar == ' ')
             {
-                if (key1 == unchecked((short)0x8001) || key1 == unchecked((short)0x8000))
+                if (controlKeyState == unchecked((short)0x8001) || controlKeyState == unchecked((short)0x8000))
                 {
                     e.Handled = true;
                 }

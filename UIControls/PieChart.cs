@@ -189,7 +189,7 @@ namespace UIControls
       {
           // Angles are degrees clockwise from the positive x axis, matching DrawPie, because
           // screen y grows downward.
-          double angleRadians = 0.0174532925199433 * (double)angle; // angle * pi / 180
+          double angleRadians = Math.PI / 180 * angle;
           int x1 = (int)(pieRadius * Math.Cos(angleRadians) + center.X);
           int y1 = (int)(pieRadius * Math.Sin(angleRadians) + center.Y);
           int x2 = (int)(labelRadius * Math.Cos(angleRadians) + center.X);
@@ -206,8 +206,8 @@ namespace UIControls
           int margin = 3;
           int shift = 25;
 
-          int linePlus = 0;
-          int minus = 0;
+          int lineEndX = 0;
+          int lineEndY = 0;
           int textBoxWidth = (int)strSize.Width + 2 * margin;
           int textBoxHeight = (int)strSize.Height + 2 * margin;
           int dx, dy;
@@ -215,22 +215,22 @@ namespace UIControls
           // extend rightward, so text stays off the pie. Both are centered vertically on the line.
           if (x1 < center.X)//left hand side
           {
-              linePlus = x2 - shift;
-              minus = y2;
+              lineEndX = x2 - shift;
+              lineEndY = y2;
 
-              dx = linePlus - textBoxWidth;
-              dy = minus - textBoxHeight / 2;
+              dx = lineEndX - textBoxWidth;
+              dy = lineEndY - textBoxHeight / 2;
           }
           else
           {
-              linePlus = x2 + shift;
-              minus = y2;
+              lineEndX = x2 + shift;
+              lineEndY = y2;
 
-              dx = linePlus;
-              dy = minus - textBoxHeight / 2;
+              dx = lineEndX;
+              dy = lineEndY - textBoxHeight / 2;
           }
 
-          g.DrawLine(_piePen, x2, y2, linePlus, minus);
+          g.DrawLine(_piePen, x2, y2, lineEndX, lineEndY);
 
           // An alpha of 220 out of 255 leaves the label boxes slightly see-through.
           int opac = 220;
@@ -238,7 +238,7 @@ namespace UIControls
 
           
           Brush grad = new LinearGradientBrush(rec,
-              Color.FromArgb(opac, 245, 245, 255), Color.FromArgb(opac, 220, 220, 255), (float)0.0);
+              Color.FromArgb(opac, 245, 245, 255), Color.FromArgb(opac, 220, 220, 255), 0f);
 
           g.FillRectangle(grad, rec);
           g.DrawRectangle(_piePen, rec);

@@ -92,11 +92,11 @@ namespace UIControls
       this.ShowInTaskbar = false;
       this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
       this.Text = "frmEventsViewer";
-      this.Load += new System.EventHandler(this.frmEventsViewer_Load);
-      this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.frmEventsViewer_MouseUp);
-      this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.frmEventsViewer_MouseDown);
-      this.Resize += new System.EventHandler(this.frmEventsViewer_Resize);
-      this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmEventsViewer_MouseMove);
+      this.Load += new System.EventHandler(this.frmLightWindow_Load);
+      this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.frmLightWindow_MouseUp);
+      this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.frmLightWindow_MouseDown);
+      this.Resize += new System.EventHandler(this.frmLightWindow_Resize);
+      this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmLightWindow_MouseMove);
       ((System.ComponentModel.ISupportInitialize)(this.picClose)).EndInit();
       this.pnlHeader.ResumeLayout(false);
       this.pnlHeader.PerformLayout();

@@ -67,7 +67,7 @@ namespace UIControls
         // e.g. 880 - 2*2 = 876.
         this.pnlHeader.Location = new Point(value, value);
         this.Padding = new Padding(value);
-        frmEventsViewer_Resize(this, null);
+        frmLightWindow_Resize(this, null);
         this.Invalidate();
       }
     }
@@ -112,14 +112,14 @@ namespace UIControls
     /// <summary>
     /// Only the width follows the form; the header height stays fixed.
     /// </summary>
-    private void frmEventsViewer_Resize(object sender, EventArgs e)
+    private void frmLightWindow_Resize(object sender, EventArgs e)
     {
       this.pnlHeader.Size = new Size(this.Width - BorderWidth * 2, pnlHeader.Height);
     }
 
-    private void frmEventsViewer_Load(object sender, EventArgs e)
+    private void frmLightWindow_Load(object sender, EventArgs e)
     {
-      frmEventsViewer_Resize(this, null);
+      frmLightWindow_Resize(this, null);
     }
 
     private void picClose_MouseEnter(object sender, EventArgs e)
@@ -197,17 +197,17 @@ namespace UIControls
       mouseDown = false;
     }
 
-    private void frmEventsViewer_MouseDown(object sender, MouseEventArgs e)
+    private void frmLightWindow_MouseDown(object sender, MouseEventArgs e)
     {
       DragStart();
     }
 
-    private void frmEventsViewer_MouseMove(object sender, MouseEventArgs e)
+    private void frmLightWindow_MouseMove(object sender, MouseEventArgs e)
     {
       DragMovement();
     }
 
-    private void frmEventsViewer_MouseUp(object sender, MouseEventArgs e)
+    private void frmLightWindow_MouseUp(object sender, MouseEventArgs e)
     {
       DragEnd();
     }
