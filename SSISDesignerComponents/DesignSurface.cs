@@ -506,9 +506,7 @@ namespace SSISDesignerComponents
                     if (!status && (this._package != null))
                     {
                         this._package.IsSelected = true;
-                        // Assumes Package.Package holds a DtsContainer; any other object throws
-                        // here.
-                        this.BubbleDtsPropertyContainerSelectedEvent(((DtsContainer) this.Package.Package).Name, "Package", this.Package.PackageProperties, this.Package);
+                        this.BubbleDtsPropertyContainerSelectedEvent(this.Package.Package.Name, "Package", this.Package.PackageProperties, this.Package);
                         if (e.Button == MouseButtons.Right)
                         {
                             this.ShowContextMenuForTask(this.Package, e.Location);
@@ -531,7 +529,7 @@ namespace SSISDesignerComponents
                     if (!status && (this._package != null))
                     {
                         this._package.IsSelected = true;
-                        this.BubbleDtsPropertyContainerSelectedEvent(((DtsContainer) this.Package.Package).Name, "Package", this.Package.PackageProperties, this.Package);
+                        this.BubbleDtsPropertyContainerSelectedEvent(this.Package.Package.Name, "Package", this.Package.PackageProperties, this.Package);
                         this.ShowAllEventsForTheTask(this.Package);
                     }
                 }
@@ -612,7 +610,7 @@ namespace SSISDesignerComponents
         {
             if ((this._package != null) && (ClickableControl.SelectedControl == null))
             {
-                this.BubbleDtsPropertyContainerSelectedEvent(((DtsContainer) this._package.Package).Name, "Package", this._package.PackageProperties, this._package);
+                this.BubbleDtsPropertyContainerSelectedEvent(this._package.Package.Name, "Package", this._package.PackageProperties, this._package);
             }
             // The canvas color is captured again on load, since design-time settings may have
             // changed it after the constructor ran. Flashing restores this color.
@@ -716,7 +714,7 @@ namespace SSISDesignerComponents
                 {
                     this._flashManager.Flash(this);
                 }
-                this.BubbleDtsPropertyContainerSelectedEvent(((DtsContainer) this.Package.Package).Name, "Package", this.Package.PackageProperties, this.Package);
+                this.BubbleDtsPropertyContainerSelectedEvent(this.Package.Package.Name, "Package", this.Package.PackageProperties, this.Package);
                 return true;
             }
             BasicTask task = this._tasks.Where(x => x.Details.TaskID == id).FirstOrDefault();
